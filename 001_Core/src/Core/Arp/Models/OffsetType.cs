@@ -1,0 +1,15 @@
+using System;
+using System.Xml.Serialization;
+
+namespace AlnoNo.Core.Arp
+{
+    /// <summary>
+    /// Represents a type for sunrise and sunset offsets.
+    /// </summary>
+    [Serializable]
+    public enum OffsetType : byte
+    {
+        [XmlEnum("0")] Time,
+        [XmlEnum("1")] Angle
+    }
+}

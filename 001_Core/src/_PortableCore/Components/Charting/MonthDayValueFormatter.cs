@@ -1,0 +1,35 @@
+using System;
+using System.Globalization;
+
+namespace AlnoNo.Core.Components.Charting
+{
+	public class MonthDayValueFormatter
+	{
+		public MonthDayValueFormatter(DateTime referenceDate)
+		{
+			ReferenceDate = referenceDate;
+		}
+
+		public DateTime ReferenceDate { get; }
+
+		public string Format(int days, double range)
+		{
+			return Format(days, range, CultureInfo.CurrentUICulture);
+		}
+
+		public string Format(int days, double range, CultureInfo cultureInfo)
+		{
+			var relDate = ReferenceDate.AddDays(days);
+
+			var day = relDate.ToString("MMM");
+			if (range > 335)
+			{
+				return day;
+			}
+
+			var dateString = relDate.ToString("m");
+			var monthName = relDate.ToString("MMMM");
+			return dateString.Replace(monthName, day);
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using AndroidX.RecyclerView.Widget;
+
+namespace AlnoNo.Droid.Components
+{
+    public class SelectableSlidingValueProvider : ISlidingValueProvider
+    {
+        //
+        //ISlidingValueProvider Members
+        //
+
+        public bool GetSlidingValue(RecyclerView.ViewHolder viewHolder) => 
+            viewHolder is ISelectableItemViewHolder holder && holder.IsSelectable;
+    }
+}

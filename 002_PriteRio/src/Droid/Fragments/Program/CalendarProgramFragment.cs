@@ -1,0 +1,27 @@
+using AlnoNo.Droid.Bindings;
+using AlnoNo.Services;
+using PriteRio;
+
+namespace AlnoNo.Droid.Fragments.Program;
+
+public class CalendarProgramFragment
+    : WeekProgramFragment
+{
+    public CalendarProgramFragment(
+        IViewService viewService,
+        ViewModels.Projects.ProjectViewModel viewModel,
+        BindingManager bindingManager)
+        : base(viewService, viewModel, bindingManager)
+    {
+    }
+
+    protected override void FillAdapter(ProgramSectionAdapter adapter)
+    {
+        adapter.Add(Resource.Layout.view_program_start_date);
+        adapter.Add(2131427391);
+        adapter.Add(2131427390);
+        adapter.Add(Resource.Layout.view_program_exception);
+
+        base.FillAdapter(adapter);
+    }
+}

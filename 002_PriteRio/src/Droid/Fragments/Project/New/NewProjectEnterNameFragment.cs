@@ -1,0 +1,24 @@
+using System;
+using AlnoNo.Droid.Bindings;
+using AlnoNo.Droid.Fragments.Project.EnterName;
+using AlnoNo.ViewModels.Projects;
+
+using AContext  = Android.Content.Context;
+
+using CrossCurrentActivity = Plugin.CurrentActivity.CrossCurrentActivity;
+
+namespace AlnoNo.Droid.Fragments.Project.New
+{
+    public class NewProjectEnterNameFragment : ProjectEnterNameFragment<NewProjectViewModel>
+    {
+        public NewProjectEnterNameFragment(NewProjectViewModel viewModel, BindingManager bindingManager)
+            : base(viewModel, bindingManager)
+        {
+        }
+
+        public override string Title => ((AContext)CrossCurrentActivity.Current.Activity).GetFormat(Resource.String.ProjectNew);
+        public override string SubTitle => ((AContext)CrossCurrentActivity.Current.Activity).GetFormat(Resource.String.ProjectEnterNameSubtitle);
+
+        protected override string GetInitialProjectName() => !string.IsNullOrEmpty(ViewModel.ProjectName) ? ViewModel.ProjectName : ViewModel.GetNewProjectName(this.GetFormat(Resource.String.ProjectNew));
+    }
+}

@@ -1,0 +1,7 @@
+namespace AlnoNo.Droid.Components
+{
+    public interface IMultiSelectableAware
+    {
+        void OnMultiSelectionFinished();
+    }
+}

@@ -1,0 +1,8 @@
+namespace AlnoNo.Droid.Converters
+{
+    public enum Size
+    {
+        Normal,
+        Large
+    }
+}

@@ -1,0 +1,10 @@
+namespace AlnoNo.ViewModels.Other
+{
+    public class LicenceAgreementViewModel : PdfViewModel
+    {
+        public LicenceAgreementViewModel() : base()
+        {
+            Filename = "licenceagreement.pdf";
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace AlnoNo.ViewModels
+{
+    public class PdfViewModel : ViewModelBase
+    {
+        public string Filename { get; set; }
+
+        public PdfViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace AlnoNo.Components.Settings.Types
+{
+public class ThresholdSetting
+{
+	public SettingData<double> SwitchOn { get; set; }
+
+	public SettingData<double> SwitchOff { get; set; }
+}
+}

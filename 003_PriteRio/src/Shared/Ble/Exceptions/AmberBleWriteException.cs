@@ -1,0 +1,9 @@
+namespace AlnoNo.Ble.Exceptions
+{
+    public class AmberBleWriteException : AmberBleException
+    {
+        public AmberBleWriteException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using AlnoNo.Core.Ble.Messaging;
+
+namespace AlnoNo.Ble.Messaging
+{
+    public class ResvBinFileRequestMessage : BleMessage
+    {
+        #region Constructors
+
+        public const int PayloadLength = 128;
+
+        public ResvBinFileRequestMessage(byte partNumber)
+        {
+            PartNumber = partNumber;
+        }
+
+        #endregion
+
+        #region Overrides
+
+        public override byte Command => 0x02;
+
+        public override byte ErrorCode => IsError ? PartNumber : (byte)0;
+
+        public byte PartNumber { get; }
+
+        public override byte[] GetPayload()
+        {
+            return new[] { PartNumber };
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using AlnoNo.Core.Ble.Messaging;
+
+namespace AlnoNo.Ble.Messaging
+{
+    public class ResvBinFileResponseMessage : BleMessage
+    {
+        #region Constructors
+
+        public static ResvBinFileResponseMessage Parse(byte[] payload, int offset, int length, bool isError)
+        {
+            if (payload == null)
+            {
+                throw new FormatException("Invalid payload");
+            }
+
+            if (isError)
+            {
+                if (length != 1)
+                {
+                    throw new FormatException("Invalid payload");
+                }
+
+                return new ResvBinFileResponseMessage(payload[offset]);
+            }
+
+            if (length != ResvBinFileRequestMessage.PayloadLength + 1)
+            {
+                throw new FormatException("Invalid payload");
+            }
+
+            return new ResvBinFileResponseMessage(payload[offset], payload, offset + 1, length - 1);
+        }
+
+        #endregion
+
+        #region Overrides
+
+        public override byte Command => 0x02;
+            
+        #endregion
+
+        #region Constructors
+
+        private ResvBinFileResponseMessage(byte partNumber)
+        {
+            PartNumber = partNumber;
+            IsError = true;
+        }
+
+        public ResvBinFileResponseMessage(byte partNumber, byte[] buffer, int offset, int length)
+        {
+            if (buffer == null) throw new ArgumentNullException(nameof(buffer));
+            if (length != ResvBinFileRequestMessage.PayloadLength)
+            {
+                throw new ArgumentException("Invalid length.", nameof(length));
+            }
+
+            PartNumber = partNumber;
+            Part = new byte[length];
+            Buffer.BlockCopy(buffer, offset, Part, 0, length);
+        }
+
+        #endregion
+
+        #region Overrides
+
+        public override byte ErrorCode => IsError ? PartNumber : (byte) 0;
+
+        public byte PartNumber { get; }
+
+        public byte[] Part { get; }
+
+        public override byte[] GetPayload()
+        {
+            using (var stream = new MemoryStream())
+            {
+                stream.WriteByte(PartNumber);
+                if (Part != null)
+                {
+                    stream.Write(Part, 0, Part.Length);
+                }
+                return stream.ToArray();
+            }
+        }
+
+        #endregion
+    }
+}
