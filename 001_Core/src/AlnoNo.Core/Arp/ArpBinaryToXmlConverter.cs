@@ -7,7 +7,8 @@ using AlnoNo.Core.Arp.Xml;
 using System.Globalization;
 using AlnoNo.Core.Arp.Xml.Extensions;
 using AlnoNo.Core.Components;
-using AlnoNo.Core.Siunits;
+using ProgramModel = AlnoNo.Core.Arp.Binary.Models.ProgramModel;
+using ProgramsModel = AlnoNo.Core.Arp.Xml.Models.ProgramsModel;
 
 namespace AlnoNo.Core.Arp
 {
@@ -265,7 +266,7 @@ namespace AlnoNo.Core.Arp
             settingsModel.DelayMinute = _dataConverter.ConvertTimestampToMinute(eepromModel.Delay.Value);
             settingsModel.DelaySecond = _dataConverter.ConvertTimestampToSecond(eepromModel.Delay.Value);
 
-            if (eepromModel.FormatVersion == (int)EEPromType.NewerThan_1_2_7)
+            if (eepromModel.FormatVersion == (int)FormatVersion.LexicII)
             {
                 settingsModel.CyclicActivate = eepromModel.CyclicActivate;
                 settingsModel.CyclicTimeHour = _dataConverter.ConvertBinary(eepromModel.CyclicTime.Hour);

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using AlnoNo.Core.InteropServices;
 using System.Globalization;
-using AlnoNo.Core.SunriseSunset;
 
 namespace AlnoNo.Core.Arp
 {
@@ -10,6 +9,7 @@ namespace AlnoNo.Core.Arp
     using AlnoNo.Core.Arp.Exceptions;
     using AlnoNo.Core.Arp.Xml.Models;
     using AlnoNo.Core.Logging;
+    using ProgramModel = AlnoNo.Core.Arp.Xml.Models.ProgramModel;
 
     /// <summary>
     /// Converts an XML model to the binary <see cref="EEPromModel"/> model
@@ -36,7 +36,7 @@ namespace AlnoNo.Core.Arp
         /// or
         /// Cannot convert without a channels model.
         /// </exception>
-        public EEPromModel? Convert(AlphasoftModel alphasoftModel)
+        public EEPromModel? Convert(DranebexModel alphasoftModel)
 		{
             if (alphasoftModel == null)
             {

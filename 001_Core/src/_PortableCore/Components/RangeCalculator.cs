@@ -54,7 +54,7 @@ namespace AlnoNo.Core.Components
 
 			var programStartEndDatesDictionary = PreCalculateStartEndDates(programs, startDay.Year);
 
-			var isHolidayMode = settings.HolidayMode != HolidayModeType.None;
+			var isHolidayMode = settings.HolidayMode != 0;
 			while (startDay <= endDay)
 			{
 				if (isHolidayMode && startDay >= settings.HolidayFrom && startDay <= settings.HolidayTo)
@@ -537,10 +537,10 @@ namespace AlnoNo.Core.Components
 		{
 			var dictionary = new Dictionary<ProgramModel, Tuple<DateTime, DateTime>>();
 
-			foreach (var program in programs.Where(p => p.ProgramType != ProgramType.Calendar))
+			foreach (var program in programs.Where(p => p.ProgramType != ProgramType.Week))
 			{
-				var isFloatingHoliday = program.FloatingHoliday != FloatingHolidayType.None;
-				var isSeason = program.Period != PeriodType.None || isFloatingHoliday;
+				var isFloatingHoliday = program.FloatingHoliday != 0;
+				var isSeason = program.Period != 0 || isFloatingHoliday;
 
 				var floatingDelta = TimeSpan.Zero;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using AlnoNo.Core.Logging;
 
 
@@ -17,7 +18,7 @@ namespace AlnoNo.Core.Components
 			_stopWatch = new Stopwatch();
 		}
 
-		public Timing(ILogger logger, string name, params object[] args) : this()
+		public Timing(ILogger logger, [CallerMemberName] string name = "", params object[] args) : this()
 		{
 			_logger = logger;
 

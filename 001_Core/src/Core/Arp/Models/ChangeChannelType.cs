@@ -12,6 +12,8 @@ namespace AlnoNo.Core.Arp
         [XmlEnum("0")] Passive,
         [XmlEnum("1")] Daily,
         [XmlEnum("2")] Weekly,
-        [XmlEnum("-1")] Unknown = -1
+        [XmlEnum("-1")] Unknown = -1,
+
+        [XmlEnum("-1")] Undefined = Unknown
     }
 }

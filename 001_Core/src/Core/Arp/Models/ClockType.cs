@@ -36,6 +36,10 @@ namespace AlnoNo.Core.Arp
         [XmlEnum("69")] D21DCFGPS = 325,
         [XmlEnum("70")] D22DCFGPS = 326,
         [XmlEnum("73")] DY21DCFGPS = 329,
-        [XmlEnum("74")] DY22DCFGPS = 330
+        [XmlEnum("74")] DY22DCFGPS = 330,
+
+        [XmlEnum("0")] None = Unknown,
+        [XmlEnum("0")] unknown = Unknown,
+        [XmlEnum("0")] ARP_models = Unknown
     }
 }

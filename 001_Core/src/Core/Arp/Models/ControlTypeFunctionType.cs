@@ -12,6 +12,9 @@ namespace AlnoNo.Core.Arp
         [XmlEnum("0")] Delta,
         [XmlEnum("1")] Extra,
         [XmlEnum("2")] Off,
-        [XmlEnum("-1")] Unknown = -1
+        [XmlEnum("-1")] Unknown = -1,
+
+        [XmlEnum("0")] DeltaDelay = Delta,
+        [XmlEnum("-1")] Undefined = Unknown
     }
 }

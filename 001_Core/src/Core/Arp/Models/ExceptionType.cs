@@ -11,6 +11,11 @@ namespace AlnoNo.Core.Arp
     {
         [XmlEnum("0")] ProgOn,
         [XmlEnum("1")] ProgOff,
-        [XmlEnum("2")] Individual
+        [XmlEnum("2")] Individual,
+
+        [XmlEnum("0")] ExceptionIncludes = ProgOn,
+        [XmlEnum("1")] ExceptionExcludes = ProgOff,
+        [XmlEnum("2")] ExceptionWithPeriod = Individual,
+        [XmlEnum("1")] Away = ProgOff
     }
 }

@@ -7,6 +7,8 @@ namespace AlnoNo.Core.Arp
     {
         None = 0,
         ProgrammableHardwareButton = 1,
-        Antenna = 2
+        Antenna = 2,
+
+        ThreeButtonControl = ProgrammableHardwareButton
     }
 }

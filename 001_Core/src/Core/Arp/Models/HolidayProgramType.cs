@@ -13,6 +13,7 @@ namespace AlnoNo.Core.Arp
     public enum HolidayProgramType : byte
     {
         [XmlEnum("0")] SteadyOff = 0,
-        [XmlEnum("1")] SteadyOn = 1
+        [XmlEnum("1")] SteadyOn = 1,
+        [XmlEnum("2")] Astro = 2
     }
 }

@@ -10,6 +10,11 @@ namespace AlnoNo.Core.Arp
     public enum OffsetType : byte
     {
         [XmlEnum("0")] Time,
-        [XmlEnum("1")] Angle
+        [XmlEnum("1")] Angle,
+
+        [XmlEnum("0")] Off = Time,
+        [XmlEnum("0")] HoursMinutes = Time,
+        [XmlEnum("0")] With2Or4Digits = Time,
+        [XmlEnum("1")] Twilight = Angle
     }
 }

@@ -11,6 +11,8 @@ namespace AlnoNo.Core.Arp
     {
         [XmlEnum("0")] Week,
         [XmlEnum("1")] Calendar,
-        [XmlEnum("2")] Exception
+        [XmlEnum("2")] Exception,
+
+        [XmlEnum("0")] Weekly = Week
     }
 }

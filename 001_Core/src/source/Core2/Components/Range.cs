@@ -5,7 +5,7 @@ namespace AlnoNo.Core.Components
 	[DebuggerDisplay("{DebuggerDisplay,nq}")]
 	public struct Range
 	{
-		public Range(double start, double end, bool isException, double? minWidth = null)
+		public Range(double start, double end, bool isException = false, double? minWidth = null)
 		{
 			Start = start;
 			End = end;

@@ -39,15 +39,15 @@ namespace AlnoNo.Core.Arp.Xml
         /// </summary>
         public ArpXmlSerializer()
         {
-            _xmlSerializer = new XmlSerializer(typeof(AlphasoftModel));
+            _xmlSerializer = new XmlSerializer(typeof(DranebexModel));
         }
 
         /// <summary>
-        /// Deserializes the given file into a <see cref="AlphasoftModel"/>.
+        /// Deserializes the given file into a <see cref="DranebexModel"/>.
         /// </summary>
         /// <param name="fileName">Filename of file to deserialize from.</param>
-        /// <returns>Returns the deserialized instance as <see cref="AlphasoftModel"/>.</returns>
-        public AlphasoftModel DeserializeFromFile(string fileName)
+        /// <returns>Returns the deserialized instance as <see cref="DranebexModel"/>.</returns>
+        public DranebexModel DeserializeFromFile(string fileName)
         {
             if (String.IsNullOrEmpty(fileName))
                 throw new ArgumentNullException(nameof(fileName));
@@ -57,42 +57,42 @@ namespace AlnoNo.Core.Arp.Xml
         }
 
         /// <summary>
-        /// Deserializes the given from <see cref="TextReader"/> into a <see cref="AlphasoftModel"/>.
+        /// Deserializes the given from <see cref="TextReader"/> into a <see cref="DranebexModel"/>.
         /// </summary>
         /// <param name="reader"><see cref="TextReader"/> to deserialize from.</param>
-        /// <returns>Returns the deserialized instance as <see cref="AlphasoftModel"/>.</returns>
-        public AlphasoftModel DeserializeFromReader(TextReader reader)
+        /// <returns>Returns the deserialized instance as <see cref="DranebexModel"/>.</returns>
+        public DranebexModel DeserializeFromReader(TextReader reader)
         {
             if (reader == null)
                 throw new ArgumentNullException(nameof(reader));
 
             using (var xmlReader = XmlReader.Create(reader, SafeXmlReaderSettings))
-                return Patch(_xmlSerializer.Deserialize(xmlReader) as AlphasoftModel);
+                return Patch(_xmlSerializer.Deserialize(xmlReader) as DranebexModel);
         }
 
         /// <summary>
-        /// Deserializes the given from <see cref="Stream"/> into a <see cref="AlphasoftModel"/>.
+        /// Deserializes the given from <see cref="Stream"/> into a <see cref="DranebexModel"/>.
         /// </summary>
         /// <param name="stream"><see cref="Stream"/> to deserialize from.</param>
-        /// <returns>Returns the deserialized instance as <see cref="AlphasoftModel"/>.</returns>
-        public AlphasoftModel DeserializeFromStream(Stream stream)
+        /// <returns>Returns the deserialized instance as <see cref="DranebexModel"/>.</returns>
+        public DranebexModel DeserializeFromStream(Stream stream)
         {
             if (stream == null)
                 throw new ArgumentNullException(nameof(stream));
             
             using (var xmlReader = XmlReader.Create(stream, SafeXmlReaderSettings))
             {
-                var alphasoftModel = _xmlSerializer.Deserialize(xmlReader) as AlphasoftModel;
+                var alphasoftModel = _xmlSerializer.Deserialize(xmlReader) as DranebexModel;
                 return Patch(alphasoftModel);
             }
         }
 
         /// <summary>
-        /// Serializes the given <see cref="AlphasoftModel"/> to file.
+        /// Serializes the given <see cref="DranebexModel"/> to file.
         /// </summary>
         /// <param name="fileName">File path of file.</param>
-        /// <param name="alphasoftModel"><see cref="AlphasoftModel"/> to serialize.</param>
-        public void SerializeToFile(AlphasoftModel alphasoftModel, string fileName)
+        /// <param name="alphasoftModel"><see cref="DranebexModel"/> to serialize.</param>
+        public void SerializeToFile(DranebexModel alphasoftModel, string fileName)
         {
             if (alphasoftModel == null)
                 throw new ArgumentNullException(nameof(alphasoftModel));
@@ -105,11 +105,11 @@ namespace AlnoNo.Core.Arp.Xml
         }
 
         /// <summary>
-        /// Serializes the given <see cref="AlphasoftModel"/> to <see cref="TextWriter"/>.
+        /// Serializes the given <see cref="DranebexModel"/> to <see cref="TextWriter"/>.
         /// </summary>
-        /// <param name="alphasoftModel"><see cref="AlphasoftModel"/> to serialize.</param>
-        /// <param name="writer"><see cref="TextWriter"/> to write serialized <see cref="AlphasoftModel"/>.</param>
-        public void SerializeToWriter(AlphasoftModel alphasoftModel, TextWriter writer)
+        /// <param name="alphasoftModel"><see cref="DranebexModel"/> to serialize.</param>
+        /// <param name="writer"><see cref="TextWriter"/> to write serialized <see cref="DranebexModel"/>.</param>
+        public void SerializeToWriter(DranebexModel alphasoftModel, TextWriter writer)
         {
             if (alphasoftModel == null)
                 throw new ArgumentNullException(nameof(alphasoftModel));
@@ -121,7 +121,7 @@ namespace AlnoNo.Core.Arp.Xml
                 _xmlSerializer.Serialize(xmlWriter, alphasoftModel, EmptyXmlSerializerNamespaces);
         }
 
-        private AlphasoftModel Patch(AlphasoftModel alphasoftModel)
+        private DranebexModel Patch(DranebexModel alphasoftModel)
         {
             if (alphasoftModel.Settings != null)
             {

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace AlnoNo.Core.Ble
+{
+    public interface IBlePermissions
+    {
+        Task<bool> CheckPermissionStatusAsync();
+
+        Task<bool> RequestPermissionAsync();
+    }
+}
