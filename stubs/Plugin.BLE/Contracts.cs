@@ -48,6 +48,9 @@ namespace Plugin.BLE.Abstractions.Contracts
 
         DeviceState State { get; }
 
+        /// <summary>The platform's own device object (BluetoothPairingRequest bonds through it).</summary>
+        object NativeDevice { get; }
+
         IReadOnlyList<AdvertisementRecord> AdvertisementRecords { get; }
 
         Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default);

@@ -27,7 +27,9 @@ namespace AlnoNo.Tests.Core
             berlin.SunsetOffsetHour = 1;
             var summerWithOffset = new AstroCalculator().GetAstro(new DateTime(2026, 6, 21), berlin, 0);
 
+            var usaDst = new DaylightSavingTimeProvider().ForUSA(2026);
             Assert.Equal((new DateTime(2026, 3, 29), new DateTime(2026, 10, 25)), (dst.From.Date, dst.To.Date));
+            Assert.Equal((new DateTime(2026, 3, 8), new DateTime(2026, 11, 1)), (usaDst.From.Date, usaDst.To.Date));
             Assert.InRange(winter.Sunrise, 8.1, 8.4);
             Assert.InRange(winter.Sunset, 15.8, 16.1);
             Assert.InRange(summer.Sunrise, 4.6, 4.9);

@@ -3,7 +3,7 @@ using AlnoNo.Ble.Messaging;
 using AlnoNo.Bindings;
 using AlnoNo.Core.Arp;
 using AlnoNo.Core.Ble;
-using AlnoNo.Core.Components.Device;
+using static AlnoNo.Core.Components.Device;
 using AlnoNo.Core.Logging;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
@@ -275,7 +275,7 @@ namespace AlnoNo.Ble
                 {
                     if (errorCount >= 5)
                     {
-                        throw new AmberBleTimeoutException();
+                        throw new AmberBleTimeoutException(null);
                     }
 
                     if ((statusStopwatch?.ElapsedMilliseconds ?? 2000) >= 2000)

@@ -1,6 +1,6 @@
 using AlnoNo.Ble;
 using AlnoNo.Bindings;
-using AlnoNo.Core.Components.Device;
+using static AlnoNo.Core.Components.Device;
 using AlnoNo.Core.Ble;
 using AlnoNo.Database.Entities;
 using AlnoNo.Services;

@@ -1,10 +1,8 @@
 using AlnoNo.Bindings;
-using AlnoNo.Bindings.Logging;
 using AlnoNo.ViewModels.Devices;
 using AlnoNo.Ble;
 using AlnoNo.Services;
 using AlnoNo.Services.View;
-using AlnoNo.Services.View.Diaglogs;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -49,7 +49,7 @@ namespace AlnoNo.ViewModels.Projects
             NavigateToImportCommand = new Command(OnNavigateToImport);
             SyncProjectsCommand = new Command(OnSyncProjects);
 
-            IsMultiSelectableMode.AddValueChangeListeners(v =>
+            IsMultiSelectableMode.AddValueChangeListener(v =>
             {
                 if (v)
                 {
@@ -82,7 +82,7 @@ namespace AlnoNo.ViewModels.Projects
             _navigationService = navigationService;
             _projectManager = projectManager;
             _importResultViewModel = importResultViewModel;
-            Projects.SetValue(_projects, noNotification: false);
+            Projects.SetValue(_projects, forceEventTrigger: false);
         }
 
         public Command NavigateToImportCommand { get; }
@@ -123,7 +123,7 @@ namespace AlnoNo.ViewModels.Projects
                     p.Name.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0).ToList();
             }
 
-            Projects.SetValue(_filteredProjects ?? _projects, noNotification: true);
+            Projects.SetValue((IEnumerable<ProjectEntity>)_filteredProjects ?? _projects, forceEventTrigger: true);
         }
 
         public void ClearFilter()
@@ -151,7 +151,7 @@ namespace AlnoNo.ViewModels.Projects
             var errors = new List<ProjectManager.ProjectImportResult>();
             foreach (var result in importResults)
             {
-                if (result.ErrorType != ProjectManager.ProjectImportResult.Type.Success)
+                if (result.ErrorType != ProjectManager.ProjectImportErrorType.Success)
                 {
                     errors.Add(result);
                     continue;
@@ -290,7 +290,7 @@ namespace AlnoNo.ViewModels.Projects
 
         private void TurnMultiSelectableModeOff()
         {
-            IsMultiSelectableMode.SetValue(false, noNotification: true);
+            IsMultiSelectableMode.SetValue(false, forceEventTrigger: true);
         }
 
         private void InsertProjectSorted(ProjectEntity project)

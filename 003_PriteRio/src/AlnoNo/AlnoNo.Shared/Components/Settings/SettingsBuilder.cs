@@ -292,7 +292,7 @@ namespace AlnoNo.Components.Settings
 						Year = year.AsData(SettingId.SummerTimeYear, SelectType.MultiValue, ChangeType.Normal, null, GetName),
 						FromDate = daylightSavingTime.From.AsData(SettingId.SummerTimeFromDate, SelectType.MultiValue, ChangeType.Normal, x => x.Value.ToShortDateWithoutYearString(), x => GetDateName(x, false)),
 						ToDate = daylightSavingTime.To.AsData(SettingId.SummerTimeToDate, SelectType.MultiValue, ChangeType.Normal, x => x.Value.ToShortDateWithoutYearString(), x => GetDateName(x, false))
-					};
+					}.AsData(SettingId.SummerTime, SelectType.Navigate, ChangeType.Normal, null, GetName);
 				}
 
 				var summerTimeSetting = GetSummerTimeSetting();
@@ -301,7 +301,7 @@ namespace AlnoNo.Components.Settings
 				summerTimeSetting.Value.FromDate.IsEnabled = () => summerTimeSetting.Value.Type.Value == SummerTimeType.Manual;
 				summerTimeSetting.Value.ToDate.IsEnabled = () => summerTimeSetting.Value.Type.Value == SummerTimeType.Manual;
 
-				return summerTimeSetting.AsData(SettingId.SummerTime, SelectType.Navigate, ChangeType.Normal, null, GetName);
+				return summerTimeSetting;
 			}
 
 			void OnSet(SummerTimeSetting value)
@@ -989,7 +989,7 @@ namespace AlnoNo.Components.Settings
 		public static string FormatTimeSpan(TimeSpan data, bool canSeconds)
 		{
 			SettingTextBuilder t = new SettingTextBuilder();
-			return t.AddTime(data, canSeconds).ToString();
+			return t.AddTime(data, canSeconds, false).ToString();
 		}
         #endregion
         #region Static

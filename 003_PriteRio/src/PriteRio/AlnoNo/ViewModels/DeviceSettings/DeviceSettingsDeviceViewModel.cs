@@ -14,7 +14,7 @@ using AlnoNo.Services;
 using AlnoNo.Services.View;
 using AlnoNo.ViewModels.Devices;
 using AlnoNo.Views;
-using Command = AlnoNo.Core.Components.Command;
+using Command = AlnoNo.ViewModels.Command;
 
 namespace AlnoNo.ViewModels.DeviceSettings
 {
@@ -34,7 +34,7 @@ namespace AlnoNo.ViewModels.DeviceSettings
 
         private DeviceSettingsDeviceViewModel()
         {
-            Items = new System.Collections.ObjectModel.ObservableRangeCollection<DeviceSettingsDeviceItem>();
+            Items = new ObservableRangeCollection<DeviceSettingsDeviceItem>();
         }
 
         public DeviceSettingsDeviceViewModel(AmberSettingsHandler amberSettingsHandler, ChainValidator chainValidator, IBleService bleService, INavigationService navigationService, II18NService i18n, IDeviceExceptionHandlerService deviceExceptionHandlerService, IViewService viewService)
@@ -59,7 +59,7 @@ namespace AlnoNo.ViewModels.DeviceSettings
 
         // Properties
 
-        public System.Collections.ObjectModel.ObservableRangeCollection<DeviceSettingsDeviceItem> Items { get; set; }
+        public ObservableRangeCollection<DeviceSettingsDeviceItem> Items { get; set; }
 
         public ObservableObject<bool> IsConnected => _amberSettingsHandler.IsConnected;
 

@@ -82,7 +82,7 @@ namespace AlnoNo.ViewModels.Projects
             _isAddHeadersToList       = isAddHeadersToList;
         }
 
-        public bool IsAddHeadersToList { get; }
+        public bool IsAddHeadersToList => _isAddHeadersToList;
 
         public bool IsAccepted { get; set; }
 

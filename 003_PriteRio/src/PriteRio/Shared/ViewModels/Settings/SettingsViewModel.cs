@@ -77,7 +77,7 @@ namespace AlnoNo.ViewModels.Settings
                             List<Country> countries = _cityAndCountryService.GetCountries();
                             foreach (var country in countries)
                             {
-                                yield return country.AsData(SettingId.Country, SelectType.Navigate, ChangeType.Normal, getHelpText: _ => string.Empty, getText: _ => country.Name);
+                                yield return country.AsData(SettingId.Country, SelectType.Navigate, ChangeType.Normal, asText: _ => country.Name);
                             }
                             
                             break;
@@ -88,7 +88,7 @@ namespace AlnoNo.ViewModels.Settings
                         {
                             if (DefaultLocation != null)
                             {
-                                yield return DefaultLocation.AsData(SettingId.City, SelectType.None, ChangeType.Normal, getHelpText: _ => string.Empty, getText: _ => DefaultLocation.ToString());
+                                yield return DefaultLocation.AsData(SettingId.City, SelectType.None, ChangeType.Normal, asText: _ => DefaultLocation.ToString());
                             }
 
                             break;
@@ -105,7 +105,7 @@ namespace AlnoNo.ViewModels.Settings
                                     cityCustom.IsDefaultLocation = true;
                                 }
 
-                                yield return cityCustom.AsData(SettingId.City, SelectType.None, ChangeType.Normal, getHelpText: _ => string.Empty, getText: _ => cityCustom.ToString());
+                                yield return cityCustom.AsData(SettingId.City, SelectType.None, ChangeType.Normal, asText: _ => cityCustom.ToString());
                             }
 
                             break;
@@ -121,7 +121,7 @@ namespace AlnoNo.ViewModels.Settings
 
                     foreach (var city in country.Cities.CityList)
                     {
-                        yield return city.AsData(SettingId.City, SelectType.None, ChangeType.Normal, getHelpText: _ => string.Empty, getText: _ => city.Name);
+                        yield return city.AsData(SettingId.City, SelectType.None, ChangeType.Normal, asText: _ => city.Name);
                     }
 
                     break;

@@ -25,7 +25,7 @@ namespace AlnoNo.ViewModels.Projects
             _clockTypes.AddRange(ClockTypeExtensions.SupportedClockTypes.OrderBy(c => c));
             ClockTypes.SetValue(_clockTypes, false);
 
-            SelectedClockType.AddValueChangeListeners(clockType =>
+            SelectedClockType.AddValueChangeListener(clockType =>
             {
                 if (clockType != ClockType.unknown)
                 {
@@ -34,8 +34,8 @@ namespace AlnoNo.ViewModels.Projects
                 }
             });
 
-            ChannelFilter.AddValueChangeListeners((_) => ApplyFilter());
-            AstroFilter.AddValueChangeListeners((_) => ApplyFilter());
+            ChannelFilter.AddValueChangeListener((_) => ApplyFilter());
+            AstroFilter.AddValueChangeListener((_) => ApplyFilter());
 
 
         }

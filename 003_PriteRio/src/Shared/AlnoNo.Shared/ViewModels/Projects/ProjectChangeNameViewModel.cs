@@ -3,7 +3,6 @@ using AlnoNo.Bindings;
 using AlnoNo.Components;
 using AlnoNo.Core.Arp;
 using AlnoNo.Database.Entities;
-using AlnoNo.Models.Exceptions;
 using AlnoNo.Services;
 
 namespace AlnoNo.ViewModels.Projects

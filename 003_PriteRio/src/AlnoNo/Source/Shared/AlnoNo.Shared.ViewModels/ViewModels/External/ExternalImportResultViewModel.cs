@@ -1,5 +1,6 @@
 using AlnoNo.Services;
-using AlnoNo.Components.ProjectManager;
+using static AlnoNo.Components.ProjectManager;
+using AlnoNo.Bindings;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,0 +1,12 @@
+namespace AlnoNo.Database
+{
+    /// <summary>
+    /// Sort key of the project list
+    /// </summary>
+    public enum OrderBy
+    {
+        Date,
+        Name,
+        ClockType
+    }
+}

@@ -1,0 +1,50 @@
+namespace AlnoNo.Services
+{
+    /// <summary>
+    /// Identifies the screens of the app. Names for the same screen are aliases.
+    /// </summary>
+    public enum NavigationId
+    {
+        Init,
+        MainStart,
+        Home,
+        Projects,
+        DevicesDownload,
+        UploadDevice,
+        DeviceSettings,
+        DeviceSettingsDevice,
+        DirectControlDevice,
+        NewProjectCountry,
+        NewProject,
+        EditProject,
+        RenameProject,
+        DuplicateProject,
+        ImportProject,
+        ExternalImportResult,
+        ExternalImportInfo,
+        NewProgram,
+        EditProgram,
+        ProjectSettings,
+        SubSettings,
+        SettingsFindLocation,
+        AppSettings,
+        Help,
+        About,
+        Imprint,
+        LicenceAgreement,
+        PrivacyPolicy,
+        OpenSourceLicences,
+        Commands,
+        ProgramUnits,
+        RemoteControl,
+        WeekSimulation,
+
+        Devices = DevicesDownload,
+        DownloadProject = DevicesDownload,
+        UploadProject = UploadDevice,
+        NewProjectChooseClockType = NewProjectCountry,
+        NewProjectEnterName = NewProject,
+        Settings = SubSettings,
+        FindLocation = SettingsFindLocation
+    }
+}

@@ -1,0 +1,11 @@
+namespace AlnoNo.Services.View
+{
+    public enum ButtonResult
+    {
+        Cancel,
+        Positive,
+        Negative,
+
+        No = Negative
+    }
+}

@@ -1,0 +1,9 @@
+namespace AlnoNo.Services.View
+{
+    public enum ToastPosition
+    {
+        Bottom,
+        BelowFab,
+        Middle
+    }
+}

@@ -1,0 +1,20 @@
+using AlnoNo.Services.View;
+
+namespace AlnoNo.Services
+{
+    /// <summary>
+    /// The short forms of the toasts: at the bottom, shown for a short time.
+    /// </summary>
+    public static class ViewServiceExtensions
+    {
+        public static void ToastFromResourse(this IViewService viewService, string resId, params object[] args)
+        {
+            viewService.ToastFromResourse(ToastPosition.Bottom, ToastDuration.Short, resId, args);
+        }
+
+        public static void ToastFromText(this IViewService viewService, string text)
+        {
+            viewService.ToastFromText(ToastPosition.Bottom, ToastDuration.Short, text);
+        }
+    }
+}

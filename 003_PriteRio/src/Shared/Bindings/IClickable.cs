@@ -1,0 +1,9 @@
+using System;
+
+namespace AlnoNo.Bindings
+{
+    public interface IClickable
+    {
+        event EventHandler Click;
+    }
+}

@@ -1,0 +1,8 @@
+using AlnoNo.ViewModels.DeviceSettings;
+
+namespace AlnoNo.Views
+{
+    public interface IDirectControlDeviceView : IView<DirectControlDeviceViewModel>
+    {
+    }
+}
