@@ -5,7 +5,7 @@ namespace AlnoNo.Droid
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource
 	{
-		public class String
+		public partial class String
 		{
 			public const int abc_action_bar_home_description = 2131689475;
 
