@@ -18,6 +18,8 @@ namespace AlnoNo.Tests
     {
         public TestObjectProvider()
         {
+            // no UI thread here: the view models' UI work runs at once (a host run before may have set it)
+            AlnoNo.Core.Components.Device.RunOnUIThread = action => action();
             Folder = Directory.CreateTempSubdirectory("priterio").FullName;
             DatabaseSystem = new Lazy<IDatabaseSystem>(() => new FolderDatabaseSystem(Path.Combine(Folder, "data")));
             I18N = new Lazy<II18NService>(() => new KeyI18NService());

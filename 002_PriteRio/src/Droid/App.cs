@@ -47,6 +47,7 @@ namespace AlnoNo.Droid
             InitializeCrashHandler();
 
             ObjectProvider = new ObjectProvider();
+            SetupLogging();
             Initialize(ObjectProvider);
         }
 

@@ -24,6 +24,11 @@ namespace AlnoNo.Droid.Fragments
             return false;
         }
 
+        protected string GetFormat(int resId, params object[] args)
+        {
+            return ContextExtensions.GetFormat(this, resId, args);
+        }
+
         protected IPlatformNavigationService NavigationService { get; private set; }
 
         public override void OnCreate(Bundle savedInstanceState)

@@ -7,7 +7,6 @@ using AndroidX.Core.Content;
 using AndroidX.Fragment.App;
 using AlnoNo.Droid.Activities;
 using AlnoNo.Droid.Services;
-using AlnoNo.Localization;
 using AlnoNo.ViewModels;
 using AlnoNo.Views;
 

@@ -41,34 +41,14 @@ namespace AlnoNo.Droid {
 			public const int ic_arrow_left = 2131165436;
 			// aapt resource value: 0x7f0700fd
 			public const int icon_64_ic_horloge_autres = 2131165437;
-			// aapt resource value: 0x7f0700fe
-			public const int icon_64_ic_horloge_distributeur_tension_commande = 2131165438;
-			// aapt resource value: 0x7f0700ff
-			public const int icon_64_ic_horloge_lable_hg_gs_sc_chg = 2131165439;
-			// aapt resource value: 0x7f070100
-			public const int icon_64_ic_horloge_lable_hg_gs_sc_chg_prise = 2131165440;
 			// aapt resource value: 0x7f070101
 			public const int icon_64_ic_horloge_miniinterrupteur = 2131165441;
-			// aapt resource value: 0x7f070102
-			public const int icon_64_ic_horloge_prise = 2131165442;
-			// aapt resource value: 0x7f070103
-			public const int icon_64_ic_horloge_prog_ouv = 2131165443;
 			// aapt resource value: 0x7f070104
 			public const int icon_96_ic_horloge_ampoule = 2131165444;
 			// aapt resource value: 0x7f070105
 			public const int icon_96_ic_horloge_autres = 2131165445;
-			// aapt resource value: 0x7f070106
-			public const int icon_96_ic_horloge_distributeur_tension_commande = 2131165446;
-			// aapt resource value: 0x7f070107
-			public const int icon_96_ic_horloge_lable_hg_gs_sc_chg = 2131165447;
-			// aapt resource value: 0x7f070108
-			public const int icon_96_ic_horloge_lable_hg_gs_sc_chg_prise = 2131165448;
 			// aapt resource value: 0x7f070109
 			public const int icon_96_ic_horloge_miniinterrupteur = 2131165449;
-			// aapt resource value: 0x7f07010a
-			public const int icon_96_ic_horloge_prise = 2131165450;
-			// aapt resource value: 0x7f07010b
-			public const int icon_96_ic_horloge_prog_ouv = 2131165451;
 			// aapt resource value: 0x7f07010c
 			public const int time_background = 2131165452;
 			// aapt resource value: 0x7f07010d
@@ -159,6 +139,18 @@ namespace AlnoNo.Droid {
 			public const int fabNewElement = 2131231525;
 			// aapt resource value: 0x7f080326
 			public const int fragmentSettingsFindLocationMap = 2131231526;
+			
+			// aapt resource value: 0x7f08038d
+			public const int fragment_container = 2131231629;
+			
+			// aapt resource value: 0x7f08038e
+			public const int MenuAbout = 2131231630;
+			
+			// aapt resource value: 0x7f08038f
+			public const int MenuAppSettings = 2131231631;
+			
+			// aapt resource value: 0x7f080390
+			public const int MenuHelp = 2131231632;
 			// aapt resource value: 0x7f080327
 			public const int frame_actions = 2131231527;
 			// aapt resource value: 0x7f080328

@@ -41,6 +41,15 @@ namespace AlnoNo.Droid.Components
         //
         //Methods
         //
+        /// <summary>
+        /// A device that is bonded, or that the platform does not bond, needs no bonding.
+        /// </summary>
+        public bool IsBonded(BleDevice device)
+        {
+            var nativeDevice = device?.Device?.NativeDevice as BluetoothDevice;
+            return nativeDevice is null || nativeDevice.BondState == Bond.Bonded;
+        }
+
         public void CreateBond(BleDevice device)
         {
             TargetDevice = device;

@@ -1,5 +1,4 @@
 using AlnoNo.Core.Components.Charting;
-using AlnoNo.Core.Components.Exchange;
 using MikePhil.Charting.Components;
 using MikePhil.Charting.Formatter;
 

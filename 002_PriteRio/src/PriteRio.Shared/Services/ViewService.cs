@@ -79,8 +79,7 @@ namespace AlnoNo.Droid.Services
       closed = delegate (object sender, EventArgs args)
       {
         questionDialog.DismissEvent -= closed;
-        if (questionDialog.Result == ButtonResult.No)
-          questionDialog.IsAskAgain = questionDialog.IsAskAgain;
+        questionViewModel.IsAskAgain = questionDialog.IsAskAgain;
         tcs.TrySetResult(questionDialog.Result);
       };
 

@@ -63,6 +63,8 @@ namespace AlnoNo.Bindings
             ValueChanged += (sender, e) => listener(e.NewValue, state);
         }
 
+        public bool IsDefaultValue => EqualityComparer<T>.Default.Equals(_value, default);
+
         public static implicit operator T(ObservableObject<T> observable)
         {
             return observable == null ? default : observable.Value;

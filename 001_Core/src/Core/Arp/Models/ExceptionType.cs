@@ -16,6 +16,12 @@ namespace AlnoNo.Core.Arp
         [XmlEnum("0")] ExceptionIncludes = ProgOn,
         [XmlEnum("1")] ExceptionExcludes = ProgOff,
         [XmlEnum("2")] ExceptionWithPeriod = Individual,
-        [XmlEnum("1")] Away = ProgOff
+        [XmlEnum("1")] Away = ProgOff,
+        [XmlEnum("0")] ProgramOn = ProgOn,
+        [XmlEnum("1")] ProgramOff = ProgOff,
+        [XmlEnum("2")] Setting = Individual,
+        [XmlEnum("2")] Special = Individual,
+        [XmlEnum("0")] NotOne = ProgOn,
+        [XmlEnum("1")] NotHoliday = ProgOff
     }
 }

@@ -1,6 +1,5 @@
 using AlnoNo.Droid.Bindings;
 using AlnoNo.Services;
-using PriteRio;
 
 namespace AlnoNo.Droid.Fragments.Program;
 

@@ -14,6 +14,7 @@ using AlnoNo.Services;
 using AlnoNo.Services.View;
 using AlnoNo.ViewModels;
 using AlnoNo.ViewModels.Projects;
+using Valrotro.Mobile.Android.Widgets;
 
 namespace AlnoNo.Droid.Fragments.Program;
 

@@ -22,7 +22,8 @@ namespace AlnoNo.Droid.Services
             _constants = typeof(Resource.String)
                 .GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)
                 .Where(fi => fi.IsLiteral && !fi.IsInitOnly) // Constants only
-                .ToDictionary(f => f.Name, StringComparer.OrdinalIgnoreCase); // Case insensitive comparer
+                .GroupBy(f => f.Name, StringComparer.OrdinalIgnoreCase) // aliases such as Ok and ok hold the same value
+                .ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase); // Case insensitive comparer
         }
 
 
@@ -54,6 +55,18 @@ namespace AlnoNo.Droid.Services
             }
 
             return string.Empty;
+        }
+
+
+        /// <summary>
+        /// Create an exception with the text of a resource id as message.
+        /// </summary>
+        /// <param name="key">resource id</param>
+        /// <param name="args">arguments</param>
+        /// <returns>the exception</returns>
+        public Exception CreateException(string key, params object[] args)
+        {
+            return new Exception(GetFormat(key, args));
         }
     }
 }

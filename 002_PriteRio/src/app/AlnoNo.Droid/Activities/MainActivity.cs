@@ -129,6 +129,15 @@ namespace AlnoNo.Droid.Activities
                 case Resource.Id.MenuWeekSimulation:
                     NavigationService.NavigateTo(NavigationId.WeekSimulation);
                     break;
+                case Resource.Id.MenuAppSettings:
+                    NavigationService.NavigateTo(NavigationId.AppSettings);
+                    break;
+                case Resource.Id.MenuHelp:
+                    NavigationService.NavigateTo(NavigationId.Help);
+                    break;
+                case Resource.Id.MenuAbout:
+                    NavigationService.NavigateTo(NavigationId.About);
+                    break;
             }
         }
 

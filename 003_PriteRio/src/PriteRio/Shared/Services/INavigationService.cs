@@ -18,6 +18,6 @@ namespace AlnoNo.Services
         void NavigateTo<TView>(NavigationId navigationId, Action<TView> onInitialize, Action<TView> onFinished = null)
             where TView : class, IView;
 
-        void Close(Guid uid, CloseBehaviour closeBehaviour);
+        void Close(Guid uid, CloseBehaviour closeBehaviour = CloseBehaviour.Include);
     }
 }

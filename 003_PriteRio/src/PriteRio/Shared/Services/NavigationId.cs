@@ -5,7 +5,6 @@ namespace AlnoNo.Services
     /// </summary>
     public enum NavigationId
     {
-        Init,
         MainStart,
         Home,
         Projects,
@@ -45,6 +44,7 @@ namespace AlnoNo.Services
         NewProjectChooseClockType = NewProjectCountry,
         NewProjectEnterName = NewProject,
         Settings = SubSettings,
+        Init = ImportProject,
         FindLocation = SettingsFindLocation
     }
 }

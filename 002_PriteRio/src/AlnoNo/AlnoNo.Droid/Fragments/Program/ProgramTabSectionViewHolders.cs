@@ -13,6 +13,7 @@ using AlnoNo.Droid.Widgets.Toggle;
 using AlnoNo.Services;
 using AlnoNo.Services.View;
 using AlnoNo.ViewModels.Projects;
+using Valrotro.Mobile.Android.Widgets;
 
 using CoreExceptionType = AlnoNo.Core.Arp.ExceptionType;
 

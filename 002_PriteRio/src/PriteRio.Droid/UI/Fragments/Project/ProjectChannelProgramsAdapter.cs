@@ -15,7 +15,6 @@ using AlnoNo.Core.Components;
 using AlnoNo.Droid.Bindings;
 using AlnoNo.Droid.Components;
 using AlnoNo.Droid.Widgets;
-using AlnoNo.ViewModels.Common;
 using AlnoNo.ViewModels.Projects;
 
 namespace AlnoNo.Droid.Fragments.Project
