@@ -40,7 +40,7 @@ namespace AlnoNo.Droid.Bindings
 		public IBinding AddItemsBinding<T>(RecyclerView target, ObservableObject<IEnumerable<T>> observableObject)
         {
 			var binding = new RecyclerViewItemsBinding<T>(target, observableObject);
-			AddBinding(target, binding);
+			AddBinding(target, binding).Execute();
 
 			return binding;
 		}
@@ -48,7 +48,7 @@ namespace AlnoNo.Droid.Bindings
 		public IBinding AddItemsBinding<T>(RecyclerView target, IEnumerable<T> list)
         {
 			var binding = new RecyclerViewItemsBinding<T>(target, list);
-			AddBinding(target, binding);
+			AddBinding(target, binding).Execute();
 
 			return binding;
 		}
