@@ -538,6 +538,45 @@ namespace AlnoNo.Droid {
 			public const int common_toast_program_on_enabled = 2131689899;
 			// aapt resource value: 0x7f0f01ac
 			public const int period_active = 2131689900;
+			// aapt resource value: 0x7f0f01ad
+			public const int controlTypeFunctionUnknown = 2131689901;
+			
+			// aapt resource value: 0x7f0f01ae
+			public const int devicesettings_extended_pb_detectauto = 2131689902;
+			
+			// aapt resource value: 0x7f0f01af
+			public const int devicesettings_extended_pb_detectbrightness = 2131689903;
+			
+			// aapt resource value: 0x7f0f01b0
+			public const int devicesettings_extended_pb_detectmotion = 2131689904;
+			
+			// aapt resource value: 0x7f0f01b1
+			public const int devicesettings_extended_pb_manualcontrol = 2131689905;
+			
+			// aapt resource value: 0x7f0f01b2
+			public const int directcontrol__30minutepercycle = 2131689906;
+			
+			// aapt resource value: 0x7f0f01b3
+			public const int directcontrol_forceon = 2131689907;
+			
+			// aapt resource value: 0x7f0f01b4
+			public const int directcontrol_twicepercycle = 2131689908;
+			
+			// aapt resource value: 0x7f0f01b5
+			public const int holidayProgramTypeAstro = 2131689909;
+			
+			// aapt resource value: 0x7f0f01b6
+			public const int message_projectAlreadyExists = 2131689910;
+			
+			// aapt resource value: 0x7f0f01b7
+			public const int message_settingsprotocolerror = 2131689911;
+			
+			// aapt resource value: 0x7f0f01b8
+			public const int settingValueUnknown = 2131689912;
+			
+			// aapt resource value: 0x7f0f01b9
+			public const int summerTimeTypeUserDefined = 2131689913;
+			
 		}
 		
 		public partial class Style {
