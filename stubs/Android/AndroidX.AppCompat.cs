@@ -432,6 +432,9 @@ namespace AndroidX.AppCompat.View.Menu
                 return false;
             }
 
+            // Android's SearchView clears its query when its action view collapses.
+            (ActionView as AndroidX.AppCompat.Widget.SearchView)?.SetQuery(string.Empty, false);
+
             IsActionViewExpanded = false;
             return true;
         }
@@ -614,6 +617,7 @@ namespace AndroidX.AppCompat.Widget
         public SearchView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             _input = new SearchAutoComplete(context, null);
+            _input.TextChanged += (sender, e) => _queryListener?.OnQueryTextChange(_input.Text);
             AddView(_input);
         }
 
@@ -633,7 +637,6 @@ namespace AndroidX.AppCompat.Widget
         public void SetQuery(string query, bool submit)
         {
             _input.Text = query;
-            _queryListener?.OnQueryTextChange(query ?? string.Empty);
             if (submit)
             {
                 _queryListener?.OnQueryTextSubmit(query ?? string.Empty);

@@ -89,7 +89,8 @@ namespace AndroidHost
                 case "screen":
                     return null;
                 case "tap":
-                    return Find(Root(), argument)?.SimulateTap() == true ? null : "nothing to tap: " + argument;
+                    // A check box toggles even where no click listener answers.
+                    return Find(Root(), argument) is { } view && (view.SimulateTap() || view is CompoundButton) ? null : "nothing to tap: " + argument;
                 case "long":
                     return Find(Root(), argument)?.SimulateLongPress() == true ? null : "nothing to press: " + argument;
                 case "item":
@@ -160,6 +161,11 @@ namespace AndroidHost
                 screen.AppendLine("menu: " + string.Join(" | ", menu));
             }
 
+            foreach (var item in Items(HostRuntime.GetOptionsMenu()).Where(i => i.IsActionViewExpanded))
+            {
+                screen.AppendLine($"{Title(item)}: \"{All(item.ActionView).OfType<TextView>().FirstOrDefault()?.Text}\"");
+            }
+
             if (HostUi.ActionMode != null)
             {
                 screen.AppendLine($"action mode {HostUi.ActionMode.Title}: {string.Join(" | ", Items(HostUi.ActionMode.Menu).Select(Title))}");
@@ -184,6 +190,13 @@ namespace AndroidHost
             foreach (var toast in HostUi.TakeNewToasts())
             {
                 screen.AppendLine("toast: " + toast.Text.Trim());
+            }
+
+            foreach (var chooser in HostUi.TakeNewIntents().Where(i => i.Action == Intent.ActionChooser))
+            {
+                var send = (Intent)chooser.GetParcelableExtra(Intent.ExtraIntent);
+                var files = send.GetParcelableArrayListExtra(Intent.ExtraStream) ?? new[] { (Android.OS.IParcelable)send.GetParcelableExtra(Intent.ExtraStream) };
+                screen.AppendLine($"share: {chooser.GetStringExtra(Intent.ExtraTitle)} ({send.Type}): {string.Join(", ", files)}");
             }
 
             return screen.ToString().TrimEnd();
@@ -243,8 +256,12 @@ namespace AndroidHost
             {
                 state += " (disabled)";
             }
+            if (view is Google.Android.Material.TextField.TextInputLayout { Error: { Length: > 0 } error })
+            {
+                state += $" error: \"{error}\"";
+            }
 
-            var text = (view as TextView)?.Text;
+            var text = (view as TextView)?.Text ?? (view as Android.Webkit.WebView)?.Url;
             if (string.IsNullOrEmpty(text) && view is EditText edit)
             {
                 text = edit.Hint;
@@ -265,6 +282,13 @@ namespace AndroidHost
 
         private View Find(View root, string target)
         {
+            // An expanded action view (e.g. a search field) stands in the toolbar: it answers to its menu item's title.
+            var actionView = Items(HostRuntime.GetOptionsMenu()).FirstOrDefault(i => i.IsActionViewExpanded && string.Equals(Title(i), target, StringComparison.OrdinalIgnoreCase))?.ActionView;
+            if (actionView != null)
+            {
+                return All(actionView).OfType<EditText>().FirstOrDefault() ?? actionView;
+            }
+
             var views = All(root).Where(v => v.IsShown).ToList();
             return views.FirstOrDefault(v => _idNames.TryGetValue(v.Id, out var id) && id == target)
                 ?? views.LastOrDefault(v => string.Equals((v as TextView)?.Text?.Trim(), target, StringComparison.OrdinalIgnoreCase));

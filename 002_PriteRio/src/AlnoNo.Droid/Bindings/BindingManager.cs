@@ -56,7 +56,7 @@ namespace AlnoNo.Droid.Bindings
         public IBinding AddSelectedItemsBinding<T>(RecyclerView target, ObservableObject<IList<T>> observableObject)
         {
             var binding = new RecyclerViewSelectedItemsBinding<T>(target, observableObject);
-            AddBinding(target, binding);
+            AddBinding(target, binding).Execute();
 
             return binding;
         }
@@ -64,7 +64,7 @@ namespace AlnoNo.Droid.Bindings
         public IBinding AddSelectedItemsBinding<T>(RecyclerView target, IList<T> list)
         {
             var binding = new RecyclerViewSelectedItemsBinding<T>(target, list);
-            AddBinding(target, binding);
+            AddBinding(target, binding).Execute();
 
             return binding;
         }

@@ -167,8 +167,7 @@ namespace AlnoNo.Droid {
 			public const int graph_view = 2131231532;
 			// aapt resource value: 0x7f08032d
 			public const int imageLayout = 2131231533;
-			// aapt resource value: 0x7f08032e
-			public const int item_channel_program_header = 2131231534;
+			public const int item_channel_program_header = settingHeaderName;
 			// aapt resource value: 0x7f08032f
 			public const int item_project_channel_week_program_actions_checkbox = 2131231535;
 			// aapt resource value: 0x7f080330

@@ -33,6 +33,7 @@ namespace AlnoNo.Droid.Fragments.External
 
         public override void OnDestroyView()
         {
+            View.FindViewById<RecyclerView>(Resource.Id.recyclerView).SetAdapter(null);
             _bindingManager.RemoveAllBindings();
             base.OnDestroyView();
         }

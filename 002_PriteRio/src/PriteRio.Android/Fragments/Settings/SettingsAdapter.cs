@@ -51,6 +51,7 @@ namespace AlnoNo.Droid.Fragments.Settings
                 case SettingId.FindLocationByGPS:
                     return Resource.Layout.layout_settings_findlocationbygps_item;
 
+                case SettingId.AskBeforePastePrograms:
                 case SettingId.UseLocation:
                 case SettingId.ExtRef:
                 case SettingId.Sunrise:
@@ -78,6 +79,7 @@ namespace AlnoNo.Droid.Fragments.Settings
 
             switch (settingId)
             {
+                case SettingId.AskBeforePastePrograms:
                 case SettingId.UseLocation:
                 case SettingId.ExtRef:
                 case SettingId.Sunrise:

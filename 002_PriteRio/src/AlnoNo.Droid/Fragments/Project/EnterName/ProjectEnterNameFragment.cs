@@ -77,7 +77,7 @@ namespace AlnoNo.Droid.Fragments.Project.EnterName
             _bindingManager.AddBinding(
                 new EditorActionEventBinding(_adapter.ProjectEnterNameInputViewHolder.InputControl,
                     OnProjectNameEditorAction));
-            _bindingManager.AddBinding(this, OnProjectNameError, ViewModel.ProjectNameError);
+            _bindingManager.AddBinding(this, OnProjectNameError, ViewModel.ProjectNameError).Execute();
             _bindingManager.AddBinding(this, OnClockTypeChanged, ViewModel.SelectedClockType).Execute();
         }
 
@@ -150,7 +150,7 @@ namespace AlnoNo.Droid.Fragments.Project.EnterName
 
         private void OnProjectNameChanged()
         {
-            ViewModel.ProjectName.SetValue(_adapter.ProjectEnterNameInputViewHolder?.InputControl.Text);
+            ViewModel.ProjectName.SetValue(_adapter.ProjectEnterNameInputViewHolder?.InputControl.Text, true);
         }
 
         private void OnProjectNameEditorAction(TextView.EditorActionEventArgs e)

@@ -27,6 +27,7 @@ namespace AlnoNo.ViewModels.Projects
             IsAccepted = false;
             Project = project;
             ProjectName.SetValue(Project.Name, false);
+            SelectedClockType.SetValue(ClockType, false);
         }
 
         protected override void OnAccept()
