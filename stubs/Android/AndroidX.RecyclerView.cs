@@ -172,6 +172,10 @@ namespace AndroidX.RecyclerView.Widget
 
         public void AddItemDecoration(ItemDecoration decor) => _decorations.Add(decor);
 
+        public int ItemDecorationCount => _decorations.Count;
+
+        public ItemDecoration GetItemDecorationAt(int index) => _decorations[index];
+
         public void AddOnItemTouchListener(IOnItemTouchListener listener)
         {
         }
@@ -505,7 +509,11 @@ namespace AndroidX.RecyclerView.Widget
             _callback = callback;
         }
 
-        public void AttachToRecyclerView(RecyclerView recyclerView) => _recyclerView = recyclerView;
+        public void AttachToRecyclerView(RecyclerView recyclerView)
+        {
+            _recyclerView = recyclerView;
+            recyclerView.AddItemDecoration(this);
+        }
 
         public void StartDrag(RecyclerView.ViewHolder viewHolder) => _callback.OnSelectedChanged(viewHolder, ActionStateDrag);
 

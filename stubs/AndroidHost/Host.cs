@@ -33,6 +33,7 @@ namespace AndroidHost
             "popup <title>            pick an item of the open popup menu\n" +
             "action <title>           pick an item of the action mode\n" +
             "choose <n>               choose item n of the open list dialog\n" +
+            "drag <n> <m>             drag list item n to position m (a list in its move mode)\n" +
             "back | up                the back button | the toolbar's up button\n" +
             "open <file>              open a file with the app, as another app hands it over\n" +
             "screen | help | quit";
@@ -89,8 +90,8 @@ namespace AndroidHost
                 case "screen":
                     return null;
                 case "tap":
-                    // A check box toggles even where no click listener answers.
-                    return Find(Root(), argument) is { } view && (view.SimulateTap() || view is CompoundButton) ? null : "nothing to tap: " + argument;
+                    // A check box or marker toggle toggles even where no click listener answers.
+                    return Find(Root(), argument) is { } view && (view.SimulateTap() || view is CompoundButton || view is Valrotro.Mobile.Android.Widgets.MarkerButton) ? null : "nothing to tap: " + argument;
                 case "long":
                     return Find(Root(), argument)?.SimulateLongPress() == true ? null : "nothing to press: " + argument;
                 case "item":
@@ -110,6 +111,8 @@ namespace AndroidHost
                     return HostUi.Popup == null ? "no popup menu" : Pick(HostUi.Popup.Items, argument, item => HostUi.Popup.Pick(item));
                 case "action":
                     return HostUi.ActionMode == null ? "no action mode" : Pick(Items(HostUi.ActionMode.Menu), argument, item => HostUi.ActionMode.SimulateItemClick(item));
+                case "drag":
+                    return Drag(argument);
                 case "choose":
                     (HostUi.TopDialog as AlertDialog)?.ChooseItem(int.Parse(argument) - 1);
                     break;
@@ -305,7 +308,21 @@ namespace AndroidHost
             }
 
             var target = words.Length > 1 ? Find(item, words[1]) : item;
-            return target?.SimulateTap() == true ? null : "nothing to tap: " + argument;
+            return target != null && (target.SimulateTap() || target is Valrotro.Mobile.Android.Widgets.MarkerButton) ? null : "nothing to tap: " + argument;
+        }
+
+        private string Drag(string argument)
+        {
+            var positions = argument.Split(' ').Select(int.Parse).ToArray();
+            var list = All(Root()).OfType<RecyclerView>().FirstOrDefault(r => r.IsShown && r.ChildCount > 0);
+            var helper = list == null ? null : Enumerable.Range(0, list.ItemDecorationCount).Select(list.GetItemDecorationAt).OfType<ItemTouchHelper>().FirstOrDefault();
+            if (helper == null)
+            {
+                return "no list to drag in";
+            }
+
+            helper.SimulateMove(positions[0] - 1, positions[1] - 1);
+            return null;
         }
 
         private string WithView<TView>(string argument, Action<TView, string> action) where TView : View

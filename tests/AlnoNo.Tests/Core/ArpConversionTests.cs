@@ -165,6 +165,12 @@ namespace AlnoNo.Tests.Core
             Assert.Equal(new[] { ProgramType.Week, ProgramType.Calendar, ProgramType.Exception }, model.File.Channels.Channels[0].Programs.Select(p => p.Type));
             Assert.Equal(new[] { ProgramType.Week, ProgramType.Calendar, ProgramType.Exception }, model.File.Channels.Channels[1].Programs.Select(p => p.Type));
             Assert.Equal(new[] { 1, 2 }, model.File.Channels.Channels[1].Programs[2].Programs.Select(p => p.Nr));
+
+            var movable = model.File.Channels.Channels[1].Programs[1].Programs.Single();
+            movable.FloatingHoliday = 1;
+            movable.StartDay = 1; movable.StartMonth = 4; movable.EndDay = 6; movable.EndMonth = 4; movable.EndYear = 2026;
+            model.Normalize();
+            Assert.Equal(((short)-4, (short)1), (movable.StartDaysToEastern, movable.EndDaysToEastern));
         }
     }
 }

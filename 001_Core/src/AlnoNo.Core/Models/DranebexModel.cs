@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Xml.Serialization;
+using AlnoNo.Core.Arp.Xml.Extensions;
+using AlnoNo.Core.Components;
 
 namespace AlnoNo.Core.Arp.Xml.Models
 {
@@ -22,8 +24,8 @@ namespace AlnoNo.Core.Arp.Xml.Models
         public ClockSettings ClockSettings => File.ClockType.GetClockSettings();
 
         /// <summary>
-        /// Completes missing lists, keeps one <see cref="ProgramsModel"/> per <see cref="ProgramType"/> in type order
-        /// and numbers channels and programs 1-based in list order.
+        /// Completes missing lists, keeps one <see cref="ProgramsModel"/> per <see cref="ProgramType"/> in type order,
+        /// numbers channels and programs 1-based in list order and gives movable programs their days to Easter.
         /// </summary>
         public void Normalize()
         {
@@ -49,8 +51,14 @@ namespace AlnoNo.Core.Arp.Xml.Models
                     programs.Programs = programs.Programs ?? new System.Collections.Generic.List<ProgramModel>();
                     for (var programIndex = 0; programIndex < programs.Programs.Count; programIndex++)
                     {
-                        programs.Programs[programIndex].Nr = programIndex + 1;
-                        programs.Programs[programIndex].ProgramType = programs.Type;
+                        var program = programs.Programs[programIndex];
+                        program.Nr = programIndex + 1;
+                        program.ProgramType = programs.Type;
+                        if (program.FloatingHoliday != 0 && program.StartMonth > 0 && program.EndMonth > 0)
+                        {
+                            program.StartDaysToEastern = EasterDate.CalculateDayOffset(program.GetStartDate());
+                            program.EndDaysToEastern = EasterDate.CalculateDayOffset(program.GetEndDate());
+                        }
                     }
                 }
             }

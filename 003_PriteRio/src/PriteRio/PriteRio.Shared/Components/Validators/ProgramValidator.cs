@@ -51,11 +51,7 @@ namespace AlnoNo.Components
 
             if (program.ProgramType != ProgramType.Week && program.Period == 0)
             {
-                var isStartAfterEnd = program.FloatingHoliday != 0
-                    ? program.StartDaysToEastern > program.EndDaysToEastern
-                    : program.GetStartDate() > program.GetEndDate();
-
-                if (isStartAfterEnd)
+                if (program.GetStartDate() > program.GetEndDate())
                 {
                     return ValidationResult.StartDateIsAfterEndDate;
                 }

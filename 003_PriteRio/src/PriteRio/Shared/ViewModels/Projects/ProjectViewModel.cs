@@ -363,7 +363,7 @@ namespace AlnoNo.ViewModels.Projects
             using (new Core.Components.Timing(_logger, nameof(OnProgramUpdated)))
             { 
                 programItem.ProgramModel.Update(program);
-                OnSaveProgram(programItem, program, channelIndex);
+                OnSaveProgram(programItem, programItem.ProgramModel, channelIndex);
             }
         }
 
