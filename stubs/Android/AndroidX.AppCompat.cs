@@ -618,6 +618,7 @@ namespace AndroidX.AppCompat.Widget
         {
             _input = new SearchAutoComplete(context, null);
             _input.TextChanged += (sender, e) => _queryListener?.OnQueryTextChange(_input.Text);
+            _input.EditorAction += (sender, e) => e.Handled = _queryListener?.OnQueryTextSubmit(_input.Text) == true;
             AddView(_input);
         }
 

@@ -26,6 +26,7 @@ namespace AndroidHost
             "long <id|text>           long-press a view\n" +
             "item <n> [id|text]       tap list item n (from 1), or a view inside it\n" +
             "type <id> <text>         type text into a field\n" +
+            "enter <id|title>         press the keyboard's action key in a field (submits a search)\n" +
             "value <id> <number>      turn a number picker to a value\n" +
             "date <id> <yyyy-mm-dd>   set a date picker\n" +
             "menu <title>             pick an options menu item\n" +
@@ -98,6 +99,8 @@ namespace AndroidHost
                     return TapItem(argument);
                 case "type":
                     return WithView<EditText>(argument, (field, text) => field.Text = text);
+                case "enter":
+                    return WithView<TextView>(argument, (field, _) => field.SimulateEditorAction(Android.Views.InputMethods.ImeAction.Search));
                 case "value":
                     return WithView<NumberPicker>(argument, (picker, text) => picker.SimulateValueChange(int.Parse(text)));
                 case "date":

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace AlnoNo.Tests.Shared
 {
+    [Collection("Clocks")]
     public class LocateCityTests
     {
         [Fact]

@@ -54,8 +54,11 @@ namespace AlnoNo.Droid.Fragments.Settings
                 case SettingId.AskBeforePastePrograms:
                 case SettingId.UseLocation:
                 case SettingId.ExtRef:
-                case SettingId.Sunrise:
-                case SettingId.Sunset:
+                case SettingId.ExpertMode:
+                case SettingId.HolidayMode:
+                case SettingId.Synchronization:
+                case SettingId.Random:
+                case SettingId.CyclicSwitchingMode:
                 case SettingId.LocationMethod:
                 case SettingId.TimeZoneSummerTime:
                     return Resource.Layout.layout_settings_onoff_item;
@@ -82,8 +85,11 @@ namespace AlnoNo.Droid.Fragments.Settings
                 case SettingId.AskBeforePastePrograms:
                 case SettingId.UseLocation:
                 case SettingId.ExtRef:
-                case SettingId.Sunrise:
-                case SettingId.Sunset:
+                case SettingId.ExpertMode:
+                case SettingId.HolidayMode:
+                case SettingId.Synchronization:
+                case SettingId.Random:
+                case SettingId.CyclicSwitchingMode:
                 case SettingId.LocationMethod:
                 case SettingId.TimeZoneSummerTime:
                     return new SettingOnOffViewHolder(ViewModel, layout);

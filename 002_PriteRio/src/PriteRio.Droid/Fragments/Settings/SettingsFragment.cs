@@ -163,10 +163,10 @@ namespace AlnoNo.Droid.Fragments.Settings
 
                 if (initial)
                 {
-                    this.BindSettingChanged(configuration, SettingId.Holidays, this.OnHolidayModeChanged);
+                    this.BindSettingChanged(configuration, SettingId.HolidayMode, this.OnHolidayModeChanged);
                     this.BindSettingChanged(configuration, SettingId.Sunset, this.OnSunsetSunriseValueChanged);
                     this.BindSettingChanged(configuration, SettingId.Sunrise, this.OnSunsetSunriseValueChanged);
-                    this.BindSettingChanged(configuration, SettingId.CyclicSwitching, this.OnCyclicSwitchingValueChanged);
+                    this.BindSettingChanged(configuration, SettingId.CyclicSwitchingMode, this.OnCyclicSwitchingValueChanged);
                 }
 
                 IEnumerable<ISettingData> settingsHeaders;

@@ -290,8 +290,8 @@ namespace AlnoNo.Components.Settings
 						Type = m.SummerTimeType.AsData(SettingId.SummerTimeType, SelectType.MultiValue, ChangeType.Normal, (v) => _i18nService.Get("summerTimeType" + v.Value.ToString()),
 							GetName),
 						Year = year.AsData(SettingId.SummerTimeYear, SelectType.MultiValue, ChangeType.Normal, null, GetName),
-						FromDate = daylightSavingTime.From.AsData(SettingId.SummerTimeFromDate, SelectType.MultiValue, ChangeType.Normal, x => x.Value.ToShortDateWithoutYearString(), x => GetDateName(x, false)),
-						ToDate = daylightSavingTime.To.AsData(SettingId.SummerTimeToDate, SelectType.MultiValue, ChangeType.Normal, x => x.Value.ToShortDateWithoutYearString(), x => GetDateName(x, false))
+						FromDate = daylightSavingTime.From.AsData(SettingId.SummerTimeFromDate, SelectType.DateDayMonth, ChangeType.Normal, x => x.Value.ToShortDateWithoutYearString(), x => GetDateName(x, false)),
+						ToDate = daylightSavingTime.To.AsData(SettingId.SummerTimeToDate, SelectType.DateDayMonth, ChangeType.Normal, x => x.Value.ToShortDateWithoutYearString(), x => GetDateName(x, false))
 					}.AsData(SettingId.SummerTime, SelectType.Navigate, ChangeType.Normal, null, GetName);
 				}
 
@@ -603,9 +603,9 @@ namespace AlnoNo.Components.Settings
 					Mode = (m.HolidayMode != 0).AsData(SettingId.HolidayMode, SelectType.Switch, ChangeType.Normal, x => FormatActivePassive(x), GetName),
 					Program = m.HolidayProgram.AsData(SettingId.HolidayProgram, SelectType.MultiValue, ChangeType.Normal,
 						x => _i18nService.Get("holidayProgramType" + x.Value.ToString()), GetName),
-					FromDate = fromDate.AsData(SettingId.HolidayFromDate, SelectType.MultiValue, ChangeType.Normal,
+					FromDate = fromDate.AsData(SettingId.HolidayFromDate, SelectType.Date, ChangeType.Normal,
 						x => x.Value.ToShortDateWithYearString(), x => GetDateName(x, true)),
-					ToDate = toDate.AsData(SettingId.HolidayToDate, SelectType.MultiValue, ChangeType.Normal,
+					ToDate = toDate.AsData(SettingId.HolidayToDate, SelectType.Date, ChangeType.Normal,
 							x => x.Value.ToShortDateWithYearString(), x => GetDateName(x, true))
 				};
 

@@ -56,7 +56,7 @@ namespace AlnoNo.Components.Settings
 
                 var value = controlTypeFunctionTypeData.Value;
                 vm.Add(string.Empty,
-                    Enum.GetValues(typeof(ControlTypeFunctionType)).Cast<ControlTypeFunctionType>().Where(c => c != ControlTypeFunctionType.Undefined).ToList(), value,
+                    Enum.GetValues(typeof(ControlTypeFunctionType)).Cast<ControlTypeFunctionType>().Where(c => c != ControlTypeFunctionType.Undefined).Distinct().ToList(), value,
                     x => _i18n.Get("controlTypeFunction" + x));
                 vm.ApplyValues = v => controlTypeFunctionTypeData.Value = (ControlTypeFunctionType)v[0];
             }
@@ -134,7 +134,7 @@ namespace AlnoNo.Components.Settings
 
                 var value = summerTimeTypeData.Value;
                 vm.Add(string.Empty,
-                    Enum.GetValues(typeof(SummerTimeType)).Cast<SummerTimeType>().Where(x => x != SummerTimeType.UserDefined).ToList(),
+                    Enum.GetValues(typeof(SummerTimeType)).Cast<SummerTimeType>().Where(x => x != SummerTimeType.UserDefined).Distinct().ToList(),
                     value, v => _i18n.Get("summerTimeType" + v));
                 vm.ApplyValues = v =>
                 {
@@ -479,7 +479,7 @@ namespace AlnoNo.Components.Settings
 
                 var value = offsetTypeData.Value;
                 vm.Add(string.Empty,
-                    Enum.GetValues(typeof(OffsetType)).Cast<OffsetType>().ToList(), value,
+                    Enum.GetValues(typeof(OffsetType)).Cast<OffsetType>().Distinct().ToList(), value,
                     x => _i18n.Get("setting" + x));
                 vm.ApplyValues = v =>
                 {
