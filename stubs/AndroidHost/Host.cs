@@ -24,6 +24,7 @@ namespace AndroidHost
         public const string Help =
             "tap <id|text>            tap a view of the screen or of the open dialog\n" +
             "long <id|text>           long-press a view\n" +
+            "pull <id>                pull a list down to refresh it\n" +
             "item <n> [id|text]       tap list item n (from 1), or a view inside it\n" +
             "type <id> <text>         type text into a field\n" +
             "enter <id|title>         press the keyboard's action key in a field (submits a search)\n" +
@@ -95,6 +96,8 @@ namespace AndroidHost
                     return Find(Root(), argument) is { } view && (view.SimulateTap() || view is CompoundButton || view is Valrotro.Mobile.Android.Widgets.MarkerButton) ? null : "nothing to tap: " + argument;
                 case "long":
                     return Find(Root(), argument)?.SimulateLongPress() == true ? null : "nothing to press: " + argument;
+                case "pull":
+                    return WithView<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>(argument, (layout, _) => layout.SimulatePullToRefresh());
                 case "item":
                     return TapItem(argument);
                 case "type":

@@ -18,13 +18,11 @@ namespace Plugin.BLE.Simulation
     public class SimulatedAdapter : IAdapter
     {
         private readonly SimulatedBluetoothLE _ble;
-        private readonly IReadOnlyList<SimulatedClock> _clocks;
         private volatile bool _isScanning;
 
-        internal SimulatedAdapter(SimulatedBluetoothLE ble, IReadOnlyList<SimulatedClock> clocks)
+        internal SimulatedAdapter(SimulatedBluetoothLE ble)
         {
             _ble = ble;
-            _clocks = clocks;
         }
 
         public event EventHandler<DeviceEventArgs> DeviceDiscovered;
@@ -58,7 +56,7 @@ namespace Plugin.BLE.Simulation
             try
             {
                 await Task.Yield();
-                foreach (var clock in _clocks)
+                foreach (var clock in _ble.Clocks)
                 {
                     if (cancellationToken.IsCancellationRequested)
                     {
@@ -152,7 +150,7 @@ namespace Plugin.BLE.Simulation
 
         private SimulatedClock Find(IDevice device)
         {
-            if (device is SimulatedClock clock && _clocks.Contains(clock))
+            if (device is SimulatedClock clock && _ble.Clocks.Contains(clock))
             {
                 return clock;
             }

@@ -19,12 +19,8 @@ namespace Plugin.BLE.Simulation
         public SimulatedBluetoothLE(BluetoothState state, IEnumerable<SimulatedClock> clocks)
         {
             _state = state;
-            Clocks = clocks.ToList();
-            _adapter = new SimulatedAdapter(this, Clocks);
-            foreach (var clock in Clocks)
-            {
-                clock.Attach(_adapter);
-            }
+            _adapter = new SimulatedAdapter(this);
+            SetClocks(clocks);
         }
 
         public event EventHandler<BluetoothStateChangedArgs> StateChanged;
@@ -44,11 +40,21 @@ namespace Plugin.BLE.Simulation
 
         public IAdapter Adapter => _adapter;
 
-        public IReadOnlyList<SimulatedClock> Clocks { get; }
+        public IReadOnlyList<SimulatedClock> Clocks { get; private set; }
 
         public static SimulatedBluetoothLE FromSettings()
         {
             return new SimulatedBluetoothLE(SimulationSettings.ReadBluetoothState(), SimulationSettings.ReadClocks());
+        }
+
+        /// <summary>Test hook: the clocks there are from now on (e.g. SimulationSettings.ParseClocks("D22:Garden")).</summary>
+        public void SetClocks(IEnumerable<SimulatedClock> clocks)
+        {
+            Clocks = clocks.ToList();
+            foreach (var clock in Clocks)
+            {
+                clock.Attach(_adapter);
+            }
         }
 
         /// <summary>Switches Bluetooth on or off: connected clocks lose their connection, StateChanged is raised.</summary>

@@ -82,6 +82,7 @@ namespace Plugin.BLE.Simulation
             _password = password ?? DefaultPassword;
             Id = CreateId(index, clockType, _name);
             Rssi = -50 - (index % 5) * 6;
+            NativeDevice = this;
 
             _image = new byte[ImageLength];
             _image[0] = (byte)clockType.Code;
@@ -139,7 +140,8 @@ namespace Plugin.BLE.Simulation
             }
         }
 
-        public object NativeDevice => this;
+        /// <summary>The platform's device behind the clock (the clock itself). Test hook: set it to a platform device that is not bonded yet, and the app has to pair with the clock first.</summary>
+        public object NativeDevice { get; set; }
 
         public IReadOnlyList<AdvertisementRecord> AdvertisementRecords => new[]
         {

@@ -1,7 +1,7 @@
 // Stand-in for Plugin.BLE (a device: plain stand-in): the kinds of Amber clock the simulation offers.
 // Codes are the AmberDeviceType / ClockType codes; the advertised service UUIDs are the ones
 // AmberBleScanningConfiguration scans for; channel count and extended button function as
-// ClockTypeExtensions gives them.
+// ClockTypeExtensions gives them; Adapter (10000) is the Bluetooth adapter in front of an older clock.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,7 +24,8 @@ namespace Plugin.BLE.Simulation
             new SimulatedClockType("D21Astro", 69, "eea20001-74bf-4273-97ed-f5ad64ae3744", 1, false),
             new SimulatedClockType("D22Astro", 70, "f51b0001-3be0-49aa-8625-2676fee54d84", 2, false),
             new SimulatedClockType("DY21", 73, "e98b0001-f3d9-48cb-9a5e-174c86dee09c", 1, false),
-            new SimulatedClockType("DY22", 74, "b04c0001-0fc6-4e55-be20-00505b196651", 2, false)
+            new SimulatedClockType("DY22", 74, "b04c0001-0fc6-4e55-be20-00505b196651", 2, false),
+            new SimulatedClockType("Adapter", 10000, "3fa40001-cd00-4c9b-b3aa-de65d5c6e934", 2, false)
         };
 
         private SimulatedClockType(string name, ushort code, string advertisedServiceUuid, int channelCount, bool hasExtendedButtonFunction)

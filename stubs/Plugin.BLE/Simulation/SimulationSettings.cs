@@ -3,8 +3,9 @@
 //
 //   PRITERIO_CLOCKS     The simulated Amber clocks, separated by ';', each "type:name[:password]".
 //                       type      an Amber clock type name, any case (D11BLE, D11AstroBLE, DY11BLE, D21,
-//                                 D22, D21Astro, D22Astro, DY21, DY22) or its code (49, 50, 52, 65, 67,
-//                                 69, 70, 73, 74);
+//                                 D22, D21Astro, D22Astro, DY21, DY22, Adapter) or its code (49, 50, 52,
+//                                 65, 67, 69, 70, 73, 74, 10000); Adapter is the Bluetooth adapter in
+//                                 front of an older clock: its image is what it was sent;
 //                       name      the device name the clock advertises, 1 to 8 bytes (default: the type name);
 //                       password  6 digits (default 000000).
 //                       Example:  PRITERIO_CLOCKS="D22Astro:Garden;DY11BLE:Garage:123456"

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Android.Bluetooth;
 using Android.OS;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
@@ -37,12 +38,14 @@ namespace AlnoNo.Droid.Fragments.DeviceSettings
             ViewModel.NavigationUid = Uid;
             ViewModel.SelectDateTimeAction = SelectDateTimeAsync;
             ViewModel.OnNameUpdatedAction = UpdateTitle;
+            ViewModel.OnUnboundDevice = device => BluetoothPairingRequest.RemoveBond(device?.Device?.NativeDevice as BluetoothDevice);
         }
 
         public override void OnDestroy()
         {
             ViewModel.SelectDateTimeAction = null;
             ViewModel.OnNameUpdatedAction = null;
+            ViewModel.OnUnboundDevice = null;
             ViewModel.Disconnect();
 
             base.OnDestroy();
