@@ -498,7 +498,7 @@ namespace AlnoNo.Droid {
 			public const int project_clock_available = yes;
 			public const int project_clock_channel_count = channels;
 			public const int project_clock_exceptions = program_exception;
-			public const int project_clock_lux = settingLx;
+			public const int project_clock_lux = switch_light;
 			public const int project_clock_not_available = no;
 			public const int project_clock_standard = program_calendar;
 			public const int project_clock_type = clock_type;
