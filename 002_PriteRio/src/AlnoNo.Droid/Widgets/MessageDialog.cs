@@ -58,6 +58,10 @@ namespace AlnoNo.Droid.Widgets
             {
                 NegativeButton.Visibility = ViewStates.Gone;
             }
+            else if (PositiveButtonText == null && PositiveButtonCommand == null)
+            {
+                PositiveButton.Visibility = ViewStates.Gone;
+            }
 
             return view;
         }
