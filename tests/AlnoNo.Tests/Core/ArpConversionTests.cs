@@ -154,6 +154,13 @@ namespace AlnoNo.Tests.Core
         }
 
         [Fact]
+        public void VariantsShareTheBaseIdOnce()
+        {
+            Assert.Equal(new[] { ClockType.D21Astro, ClockType.D21DCFGPS }, ClockType.D21DCFGPS.GetAssociatedVariants());
+            Assert.Equal(new[] { ClockType.Unknown }, ClockType.Unknown.GetAssociatedVariants());
+        }
+
+        [Fact]
         public void NormalizeNumbersProgramsAndCompletesProgramTypes()
         {
             var model = CreateProject(ClockType.DY22);

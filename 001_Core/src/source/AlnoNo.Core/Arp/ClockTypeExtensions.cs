@@ -668,7 +668,7 @@ namespace AlnoNo.Core.Arp
         public static List<ClockType> GetAssociatedVariants(this ClockType clockType)
         {
             var baseId = GetBaseId(clockType);
-            return Enum.GetValues(typeof(ClockType)).Cast<ClockType>().Where(clockEntry => GetBaseId(clockEntry) == baseId).ToList();
+            return Enum.GetValues(typeof(ClockType)).Cast<ClockType>().Where(clockEntry => GetBaseId(clockEntry) == baseId).Distinct().ToList();
         }
     }
 }
