@@ -29,6 +29,7 @@ namespace AlnoNo.Tests.Shared
             Assert.Equal(OnOffTimeIdentical, validator.Validate(Program(p => p.HourOff = 8), dy22));
             Assert.Equal(Ok, validator.Validate(Program(p => { p.HourOff = 8; p.AstroOff = 1; }), dy22));
             Assert.Equal(SwitchTypeMismatch, validator.Validate(Program(p => p.AstroOn = 1), ClockType.D21.GetClockSettings()));
+            Assert.Equal(Ok, validator.Validate(Program(p => { p.AstroOn = 1; p.AstroOff = 1; }), ClockType.D21Lux.GetClockSettings()));
             Assert.Equal(StartDateIsAfterEndDate, validator.Validate(Program(p => { p.EndDay = 28; p.EndMonth = 2; }), dy22));
             Assert.Equal(Ok, validator.Validate(Program(p => { p.EndDay = 28; p.EndMonth = 2; p.Period = 1; }), dy22));
             Assert.Equal(Ok, validator.Validate(Program(p => { p.ProgramType = ProgramType.Exception; p.ExceptionType = ExceptionType.ProgOff; p.WedOn = 0; p.WedOff = 0; }), dy22));
