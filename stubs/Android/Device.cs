@@ -163,27 +163,14 @@ namespace Android.Bluetooth
 
     public sealed class BluetoothAdapter : Java.Lang.Object
     {
-        private readonly Dictionary<string, BluetoothDevice> _devices = new Dictionary<string, BluetoothDevice>(StringComparer.OrdinalIgnoreCase);
-
         private BluetoothAdapter()
         {
         }
 
         public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
 
-        /// <summary>The device with this address (one instance per address, so its bond state lasts).</summary>
-        public BluetoothDevice GetRemoteDevice(string address)
-        {
-            lock (_devices)
-            {
-                if (!_devices.TryGetValue(address, out var device))
-                {
-                    _devices[address] = device = new BluetoothDevice(address);
-                }
-
-                return device;
-            }
-        }
+        /// <summary>A new, unbonded device with this address; its holder keeps it, and with it the bond state.</summary>
+        public BluetoothDevice GetRemoteDevice(string address) => new BluetoothDevice(address);
     }
 
     /// <summary>A remote device; CreateBond broadcasts ActionBondStateChanged (Bonding, then Bonded) on the UI thread.</summary>

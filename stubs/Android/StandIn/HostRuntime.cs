@@ -29,6 +29,8 @@ namespace Android.StandIn
     {
         private static readonly List<Activity> _activities = new List<Activity>();
 
+        private static readonly TimeSpan PumpLimit = TimeSpan.FromSeconds(5);
+
         public static Application Application { get; private set; }
 
         /// <summary>The activity stack, bottom first.</summary>
@@ -168,11 +170,13 @@ namespace Android.StandIn
 
         /// <summary>
         /// Runs the UI thread until it is idle: runs what is due, steps the virtual clock over delays up to
-        /// autoAdvanceMillis, and waits up to quiet for work posted from other threads (Bluetooth, tasks).
+        /// autoAdvanceMillis, and waits up to quiet for work posted from other threads (Bluetooth, tasks),
+        /// but no longer than PumpLimit in all, so that timers posting without end do not hold the host.
         /// </summary>
         public static int Pump(TimeSpan quiet, long autoAdvanceMillis = 1000)
         {
             var count = 0;
+            var limit = DateTime.UtcNow + PumpLimit;
             while (true)
             {
                 count += Looper.MainLooper.RunDue();
@@ -183,7 +187,7 @@ namespace Android.StandIn
                     continue;
                 }
 
-                if (!Looper.MainLooper.WaitForDue(quiet))
+                if (DateTime.UtcNow > limit || !Looper.MainLooper.WaitForDue(quiet))
                 {
                     return count;
                 }

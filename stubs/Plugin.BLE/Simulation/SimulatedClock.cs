@@ -82,7 +82,7 @@ namespace Plugin.BLE.Simulation
             _password = password ?? DefaultPassword;
             Id = CreateId(index, clockType, _name);
             Rssi = -50 - (index % 5) * 6;
-            NativeDevice = this;
+            NativeDevice = Android.Bluetooth.BluetoothAdapter.DefaultAdapter.GetRemoteDevice(Id.ToString());
 
             _image = new byte[ImageLength];
             _image[0] = (byte)clockType.Code;
@@ -140,8 +140,8 @@ namespace Plugin.BLE.Simulation
             }
         }
 
-        /// <summary>The platform's device behind the clock (the clock itself). Test hook: set it to a platform device that is not bonded yet, and the app has to pair with the clock first.</summary>
-        public object NativeDevice { get; set; }
+        /// <summary>The platform's device behind the clock: the Android BluetoothDevice for its address, not bonded until the app pairs with it.</summary>
+        public object NativeDevice { get; }
 
         public IReadOnlyList<AdvertisementRecord> AdvertisementRecords => new[]
         {

@@ -58,10 +58,11 @@ namespace AlnoNo.Tests.App
             Until(app, "[name] \"Porch\"", "pull refresh_layout");
 
             var garden = Ble.Clocks[0];
-            garden.NativeDevice = BluetoothAdapter.DefaultAdapter.GetRemoteDevice(garden.Id.ToString());
             screen = Until(app, "== MainActivity: Import", "item 1");
             Assert.Contains("toast: Pairing with Garden", screen);
             Assert.Equal(Bond.Bonded, ((BluetoothDevice)garden.NativeDevice).BondState);
+            app.Do("back");
+            Assert.DoesNotContain("Pairing", Until(app, "== MainActivity: Import", "item 1"));
         }
 
         [Fact]
@@ -135,10 +136,11 @@ namespace AlnoNo.Tests.App
         {
             using var app = Start("DY11BLE:Garage");
             var garage = Ble.Clocks[0];
-            var bond = BluetoothAdapter.DefaultAdapter.GetRemoteDevice(garage.Id.ToString());
-            garage.NativeDevice = bond;
+            var bond = (BluetoothDevice)garage.NativeDevice;
 
             app.Do("tap button_direct_control");
+            Until(app, "toast: Pairing with Garage", "item 1");
+            app.Do("back");
             var screen = Until(app, "[settingValue] \"" + DateTime.Today.ToShortDateWithYearString(), "item 1");
             Assert.Contains("[settingName] \"Function\"  [settingValue] \"Channel 1: Automatic\"", screen);
 
