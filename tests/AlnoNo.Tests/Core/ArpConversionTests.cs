@@ -90,7 +90,7 @@ namespace AlnoNo.Tests.Core
         }
 
         [Fact]
-        public void SingleChannelClockKeepsWeekProgramsBeyondTwentyEightInTheSecondImageChannel()
+        public void SingleChannelClockKeepsWeekProgramsBeyondTwentyEightInTheSecondImageChannelAndGetsThemBack()
         {
             var model = new DranebexModel();
             model.File.ClockType = ClockType.D21;
@@ -104,6 +104,9 @@ namespace AlnoNo.Tests.Core
             Assert.Equal(28, image.ChannelData.Programs.ChannelWeekPrograms[0].ValidProgramCount);
             Assert.Equal(2, image.ChannelData.Programs.ChannelWeekPrograms[1].ValidProgramCount);
             Assert.True(image.ChannelData.Programs.ChannelWeekPrograms[1].Programs[1].TypeModel.Ch1);
+
+            var back = new ArpBinaryToXmlConverter(new TestLogManager()).Convert(image).File.Channels.Channels.Single().Programs.Single().Programs;
+            Assert.Equal(Enumerable.Range(0, 30).Select(i => i % 24), back.Select(p => p.HourOn));
         }
 
         [Fact]

@@ -40,15 +40,16 @@ namespace AlnoNo.Core.Arp
 
         private void ConvertChannels(ChannelsModel channelsModel, EEPromModel eepromModel)
         {
-            ConvertChannelProgramsList(channelsModel, eepromModel.ChannelData.Programs.ChannelWeekPrograms);
-            ConvertChannelProgramsList(channelsModel, eepromModel.ChannelData.Programs.ChannelCalendarPrograms);
-            ConvertChannelProgramsList(channelsModel, eepromModel.ChannelData.Programs.ChannelExceptionPrograms);
+            var clockType = eepromModel.ChannelData.ClockType;
+            ConvertChannelProgramsList(channelsModel, eepromModel.ChannelData.Programs.ChannelWeekPrograms, clockType.GetMaxWeekProgramCount());
+            ConvertChannelProgramsList(channelsModel, eepromModel.ChannelData.Programs.ChannelCalendarPrograms, clockType.GetMaxCalendarProgramCount());
+            ConvertChannelProgramsList(channelsModel, eepromModel.ChannelData.Programs.ChannelExceptionPrograms, clockType.GetMaxExceptionProgramCount());
 
             var clockChannels = eepromModel.ChannelData.ClockType.GetClockChannelCount();
             channelsModel.Channels.RemoveRange(clockChannels, channelsModel.Channels.Count - clockChannels);
         }
 
-        private void ConvertChannelProgramsList(ChannelsModel channelsModel, ChannelProgramsModel[] channelProgramsModels)
+        private void ConvertChannelProgramsList(ChannelsModel channelsModel, ChannelProgramsModel[] channelProgramsModels, int maxProgramCount)
         {
             for (int i = 0; i < channelProgramsModels.Length; i++)
             {
@@ -64,7 +65,9 @@ namespace AlnoNo.Core.Arp
 
                 if (channelProgramsModels[i].HasValidPrograms)
                 {
-                    ConvertChannelPrograms(channelsModel.Channels[i], channelProgramsModels[i]);
+                    // the inverse of ClockTypeExtensions.MapProgramFor: programs beyond the first 28 stand in the next channel's block
+                    var channel = i > 0 && maxProgramCount > ClockTypeExtensions.DefaultProgrammCount ? i - 1 : i;
+                    ConvertChannelPrograms(channelsModel.Channels[channel], channelProgramsModels[i]);
                 }
             }
         }
