@@ -36,7 +36,7 @@ namespace AlnoNo.Components
                     return ValidationResult.OnOffDaysMismatch;
                 }
 
-                if ((program.AstroOn == 1 && !clockSettings.CanAstro && !clockSettings.CanLux) || (program.AstroOff == 1 && !clockSettings.CanAstro && !clockSettings.CanLux) ||
+                if (((program.AstroOn == 1 || program.AstroOff == 1) && !clockSettings.CanAstro && !clockSettings.CanLux) ||
                     (program.AstroOn == 2 && !clockSettings.CanLux) || (program.AstroOff == 2 && !clockSettings.CanLux))
                 {
                     return ValidationResult.SwitchTypeMismatch;
