@@ -28,6 +28,8 @@ namespace Android.Content
 
         public virtual PM.PackageManager PackageManager => PM.PackageManager.Instance;
 
+        public virtual ContentResolver ContentResolver => ContentResolver.Instance;
+
         public virtual string PackageName => ResourceRegistry.PackageName;
 
         public virtual Java.IO.File FilesDir
@@ -149,6 +151,14 @@ namespace Android.Content
         ClearTop = 0x4000000,
         NewTask = 0x10000000,
         SingleTop = 0x20000000,
+    }
+
+    /// <summary>Opens the files behind file and content URIs (a content URI's path is its file's path here).</summary>
+    public class ContentResolver : Java.Lang.Object
+    {
+        internal static ContentResolver Instance { get; } = new ContentResolver();
+
+        public Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
     }
 
     public sealed class ComponentName : Java.Lang.Object

@@ -15,12 +15,14 @@ namespace AlnoNo.Droid.Components
     public class ImportEnumerator
     {
         private readonly IList<AUri> _uris;
+        private readonly Context _context;
         private readonly ProjectManager _projectManager;
         private int _index = -1;
 
         public ImportEnumerator(IList<AUri> uris, Context context, ProjectManager projectManager)
         {
             _uris = uris ?? new List<AUri>();
+            _context = context;
             _projectManager = projectManager;
         }
 
@@ -48,7 +50,7 @@ namespace AlnoNo.Droid.Components
             CurrentName = Path.GetFileNameWithoutExtension(uri.GetFilename());
             try
             {
-                using (var reader = File.OpenText(uri.Path))
+                using (var reader = new StreamReader(_context.ContentResolver.OpenInputStream(uri)))
                 {
                     CurrentModel = _projectManager.LoadFromReader(reader);
                 }
