@@ -148,6 +148,14 @@ namespace Android.Text
     {
     }
 
+    [Flags]
+    public enum InputTypes
+    {
+        Null = 0,
+        ClassText = 1,
+        TextVariationPassword = 128,
+    }
+
     public enum FromHtmlOptions
     {
         ModeLegacy = 0,

@@ -189,6 +189,8 @@ namespace Android.Widget
 
         public string Hint { get; set; }
 
+        public InputTypes InputType { get; set; }
+
         public float TextSize { get; private set; } = 14f;
 
         public ColorStateList TextColors { get; private set; }

@@ -2,10 +2,13 @@ using System;
 using System.Linq;
 using Android.Bluetooth;
 using Android.StandIn;
+using Android.Text;
+using Android.Widget;
 using AlnoNo.Components.Settings;
 using AlnoNo.Core.Arp;
 using AlnoNo.Core.Arp.Xml.Models;
 using AlnoNo.Core.Components;
+using AlnoNo.Droid;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Simulation;
@@ -165,6 +168,7 @@ namespace AlnoNo.Tests.App
             foreach (var (password, repeat, message) in new[] { ("12345", "12345", "The password is not valid."), ("123456", "123457", "The passwords do not match."), ("123456", "123456", "The password of the clock was changed.") })
             {
                 app.Do("item 5");
+                Assert.Equal(InputTypes.ClassText | InputTypes.TextVariationPassword, HostUi.TopDialog.FindViewById<EditText>(Resource.Id.message_dialog_input).InputType);
                 app.Do("type message_dialog_input " + password);
                 app.Do("type message_dialog_second_input " + repeat);
                 Until(app, message, "tap custom_dialog_positive");

@@ -53,6 +53,11 @@ namespace AlnoNo.Droid.Widgets
             _secondInput = (EditText)SetUp(view, Resource.Id.message_dialog_second_input, null, IsInputBox && hasSecondMessage);
             _input.TextChanged += OnInputTextChanged;
             _secondInput.TextChanged += OnInputTextChanged;
+            if (IsInputPassword)
+            {
+                _input.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
+                _secondInput.InputType = _input.InputType;
+            }
 
             if (NegativeButtonText == null && NegativeButtonCommand == null)
             {
