@@ -102,8 +102,8 @@ namespace AlnoNo.Droid
             }
 
             var projectManager = objectProvider.ProjectManager.Value;
-            projectManager.SetExportFolder(exportFolder.AbsolutePath);
-            projectManager.SetImportFolder(importFolder.AbsolutePath);
+            projectManager.SetExportFolder(exportFolder?.AbsolutePath);
+            projectManager.SetImportFolder(importFolder?.AbsolutePath);
         }
 
         public void OnActivityCreated(Activity activity, Bundle savedInstanceState)

@@ -10,7 +10,7 @@ using AlnoNo.Views;
 
 namespace AlnoNo.Droid.Fragments
 {
-    [DebuggerDisplay("{DebuggerDisplay,nq}")]
+    [DebuggerDisplay("{DebuggerDisplay(),nq}")]
     public abstract class FragmentBase : Fragment, IView
     {
         public virtual string Title => null;

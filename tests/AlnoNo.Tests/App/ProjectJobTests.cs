@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using AlnoNo.Droid.Services;
 using Xunit;
 
 namespace AlnoNo.Tests.App
@@ -177,6 +178,15 @@ namespace AlnoNo.Tests.App
             Assert.Contains("\"Dropped\"", app.Do("back"));
             Assert.Equal(new[] { "Copy", "Dropped", "Source" }, ProjectNames());
             Assert.Equal(new[] { "Source.arp" }, Names(folder));
+        }
+
+        [Fact]
+        public void FileSystemServiceDeletesAFolderWithItsFiles()
+        {
+            var folder = Directory.CreateTempSubdirectory("priterio-folder").FullName;
+            File.WriteAllText(Path.Combine(folder, "Old.arp"), "old");
+            new NativeFileSystemService(new TestLogManager()).DeleteDirectory(folder);
+            Assert.False(Directory.Exists(folder));
         }
     }
 }

@@ -594,14 +594,14 @@ namespace AlnoNo.Droid {
 			public const int CircularImageToggle_android_src = 0;
 			// aapt resource value: 1
 			public const int CircularImageToggle_disabled_color = 1;
-			// aapt resource value: { 0x0101014F, 0x01010098, 0x01010095 }
-			public static int[] CircularTextToggle = new int[] { 16843087, 16842904, 16842901 };
-			// aapt resource value: 0
-			public const int CircularTextToggle_android_text = 0;
+			// aapt resource value: { 0x01010095, 0x01010098, 0x0101014F }
+			public static int[] CircularTextToggle = new int[] { 16842901, 16842904, 16843087 };
+			// aapt resource value: 2
+			public const int CircularTextToggle_android_text = 2;
 			// aapt resource value: 1
 			public const int CircularTextToggle_android_textColor = 1;
-			// aapt resource value: 2
-			public const int CircularTextToggle_android_textSize = 2;
+			// aapt resource value: 0
+			public const int CircularTextToggle_android_textSize = 0;
 			// aapt resource value: { 0x7F030002, 0x7F030003, 0x7F030004, 0x7F030005, 0x7F030006 }
 			public static int[] HorizontalRangeLineView = new int[] { 2130903042, 2130903043, 2130903044, 2130903045, 2130903046 };
 			// aapt resource value: 0

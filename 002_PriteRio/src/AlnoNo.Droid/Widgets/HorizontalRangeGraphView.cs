@@ -47,7 +47,7 @@ namespace AlnoNo.Droid.Widgets
         public override void Draw(ACanvas canvas)
         {
             base.Draw(canvas);
-            var count = RangeCollections.Count;
+            var count = RangeCollections?.Count ?? 0;
             if (count <= 0)
                 return;
             var unit = Maximum / Width;

@@ -95,7 +95,7 @@ namespace AlnoNo.Droid.Services
         {
           this._logger.Info("Deleting directory '{0}'", directory);
 
-          fileHandle.Delete();
+          System.IO.Directory.Delete(directory, true);
 
           this._logger.Info("Directory '{0}' deleted successfully.", directory);
         }

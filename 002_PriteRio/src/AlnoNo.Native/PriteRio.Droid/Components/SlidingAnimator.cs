@@ -56,7 +56,12 @@ namespace AlnoNo.Droid.Components
                 animator.SetDuration(Duration);
                 animator.AddUpdateListener(new FloatViewHolderItemAnimationListener(this, viewHolder));
 
-                // Keep track of animation
+                // Keep track of animation (ending the holder's running one first)
+                if (_animators.TryRemove(newHolder, out var running))
+                {
+                    running.Cancel();
+                }
+
                 _animators[newHolder] = animator;
 
                 EventHandler onAnimationEnd = null;
@@ -81,7 +86,10 @@ namespace AlnoNo.Droid.Components
             }
 
             DispatchAnimationFinished(oldHolder);
-            DispatchAnimationFinished(newHolder);
+            if (newHolder != oldHolder)
+            {
+                DispatchAnimationFinished(newHolder);
+            }
 
             return false;
         }
@@ -91,8 +99,12 @@ namespace AlnoNo.Droid.Components
             base.EndAnimations();
             foreach (var animatorEntry in _animators)
             {
+                // Cancel ends the animation, whose end handler dispatches the finish
                 animatorEntry.Value.Cancel();
-                DispatchAnimationFinished(animatorEntry.Key);
+                if (_animators.ContainsKey(animatorEntry.Key))
+                {
+                    DispatchAnimationFinished(animatorEntry.Key);
+                }
             }
             _animators.Clear();
         }

@@ -89,6 +89,16 @@ namespace AlnoNo.Droid.Widgets
             }
         }
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            Release();
+            foreach (var picker in PickerViews)
+            {
+                picker.ValueChanged += OnPickerValueChanged;
+            }
+        }
+
         protected override void OnDetachedFromWindow()
         {
             Values = _dataHolder.SelectedValues.ToList();

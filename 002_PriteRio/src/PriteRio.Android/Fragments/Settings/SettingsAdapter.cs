@@ -191,8 +191,11 @@ namespace AlnoNo.Droid.Fragments.Settings
                            new SettingsHeader(activity.GetFormat(Resource.String.SettingsHeaderFindLocationByGPS))
                        };
             var locationSetting = viewModel.GetSubSettings(settingEntry, 1)?.Children?.FirstOrDefault() as ISettingData;
-            locationSetting.Id = SettingId.FindLocationByGPS;
-            data.Add(locationSetting);
+            if (locationSetting != null)
+            {
+                locationSetting.Id = SettingId.FindLocationByGPS;
+                data.Add(locationSetting);
+            }
             var citySettings = viewModel.GetSubSettings(settingEntry, 2)?.Children;
             data.Add(new SettingsHeader(activity.GetFormat(Resource.String.SettingsHeaderCustomCity)));
             if (citySettings?.Count > 0)

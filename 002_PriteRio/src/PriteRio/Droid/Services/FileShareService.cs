@@ -47,7 +47,7 @@ namespace AlnoNo.Droid.Services
             {
                 if (e != null && string.IsNullOrWhiteSpace(e.Message) == false)
                 {
-                    _logger.Error("ShareLocalFile Exception: {0}, {2}", e.Message, e.StackTrace);
+                    _logger.Error("ShareLocalFile Exception: {0}, {1}", e.Message, e.StackTrace);
                 }
             }
         }

@@ -66,6 +66,7 @@ namespace AlnoNo.Droid.Activities
             else
             {
                 _drawerLayout.RemoveDrawerListener(_drawerToggle);
+                _drawerLayout.RemoveDrawerListener(this);
             }
             
             _drawerLayout.AddDrawerListener(_drawerToggle);

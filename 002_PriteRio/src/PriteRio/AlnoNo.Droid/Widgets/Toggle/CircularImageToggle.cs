@@ -72,12 +72,12 @@ namespace AlnoNo.Droid.Widgets.Toggle
                         {
                             _marker.Visibility = ViewStates.Visible;
                             _marker.StartAnimation(_checkAnimation);
-                            _imageColorAnimator.Reverse();
+                            _imageColorAnimator.Start();
                         }
                         else
                         {
                             _marker.StartAnimation(_uncheckAnimation);
-                            _imageColorAnimator.Start();
+                            _imageColorAnimator.Reverse();
                         }
                     }
                     else

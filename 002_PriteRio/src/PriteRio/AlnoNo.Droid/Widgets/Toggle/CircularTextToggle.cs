@@ -1,6 +1,7 @@
 using System;
 using Android.Animation;
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Util;
@@ -19,6 +20,7 @@ namespace AlnoNo.Droid.Widgets.Toggle
         private Animation _checkAnimation;
         private Animation _uncheckAnimation;
         private ValueAnimator _textColorAnimator;
+        private ColorStateList _textColor;
         private ImageView _marker;
         private TextView _text;
 
@@ -133,6 +135,7 @@ namespace AlnoNo.Droid.Widgets.Toggle
                     }
 
                     _text.SetTextColor(textColor);
+                    _textColor = textColor;
 
                     var textSize = arr.GetDimension(Resource.Styleable.CircularTextToggle_android_textSize, this.ConvertDpToPx(14));
                     _text.SetTextSize(ComplexUnitType.Px, textSize);
@@ -213,7 +216,7 @@ namespace AlnoNo.Droid.Widgets.Toggle
         {
             get
             {
-                return new Color(ContextCompat.GetColor(_text.Context, Resource.Color.widgets_grayNormal));
+                return new Color(_textColor?.DefaultColor ?? ContextCompat.GetColor(_text.Context, Resource.Color.widgets_grayNormal));
             }
         }
 
