@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using AlnoNo.Core.Arp;
+using AlnoNo.Core.Arp.Xml.Extensions;
 using AlnoNo.Core.Arp.Xml.Models;
 using AlnoNo.Core.Components;
 using AlnoNo.Core.Components.Astro;
+using AlnoNo.Core.Components.Charting;
 using Xunit;
+using Range = AlnoNo.Core.Components.Range;
 
 namespace AlnoNo.Tests.Core
 {
@@ -64,6 +68,73 @@ namespace AlnoNo.Tests.Core
 
             var bar = new ChartValueProvider(false).GetChartValues(days[0], 1440).ToList();
             Assert.Equal(new[] { (360.0, false), (120.0, true), (960.0, false) }, bar.Select(v => (v.Value, v.IsOn)));
+        }
+
+        [Fact]
+        public void SouthernSummerTimeEndsInTheNextYearAlsoWhenTheZonesRulesStopAfterThisYear()
+        {
+            var start = TimeZoneInfo.TransitionTime.CreateFloatingDateRule(new DateTime(1, 1, 1, 2, 0, 0), 10, 1, DayOfWeek.Sunday);
+            var end = TimeZoneInfo.TransitionTime.CreateFloatingDateRule(new DateTime(1, 1, 1, 3, 0, 0), 4, 1, DayOfWeek.Sunday);
+            var rule = TimeZoneInfo.AdjustmentRule.CreateAdjustmentRule(new DateTime(2020, 1, 1), new DateTime(2026, 12, 31), TimeSpan.FromHours(1), start, end);
+            var zone = TimeZoneInfo.CreateCustomTimeZone("South", TimeSpan.FromHours(10), "South", "South", "South summer", new[] { rule });
+
+            var dst = new DaylightSavingTimeProvider().ForTimeZone(zone, 2026);
+
+            Assert.Equal((new DateTime(2026, 10, 4), new DateTime(2027, 4, 4)), (dst.From, dst.To));
+        }
+
+        [Fact]
+        public void OffExceptionRemovesOnlyTheTimeItCoversFromTheDay()
+        {
+            var programs = new List<ProgramModel>
+            {
+                new ProgramModel { Agreed = 1, ProgramType = ProgramType.Week, MonOn = 1, MonOff = 1, HourOn = 18, HourOff = 20 },
+                new ProgramModel { Agreed = 1, ProgramType = ProgramType.Exception, ExceptionType = ExceptionType.ProgOff, StartYear = 2026, StartMonth = 5, StartDay = 4, EndYear = 2026, EndMonth = 5, EndDay = 4, MonOn = 1, MonOff = 1, HourOn = 8, HourOff = 10 }
+            };
+
+            var days = new RangeCalculator().CalculateProgramYearRangeCollections(programs, new SettingsModel { ClockType = ClockType.DY11 }, 0, false, new DateTime(2026, 5, 4), new DateTime(2026, 5, 4));
+
+            Assert.Equal(new[] { (1080.0, 1200.0) }, days[0].Reduce().Select(r => (r.Start, r.End)));
+        }
+
+        [Fact]
+        public void ProgramYearRangeEndsOnTheEndDayAndKeepsTheMonthsAfterASkippedStartDay()
+        {
+            var calculator = new RangeCalculator();
+
+            var withinOneMonth = calculator.CalculateProgramYearRange(new ProgramModel { StartMonth = 1, StartDay = 10, EndMonth = 1, EndDay = 20 }, new SettingsModel(), 0, false);
+            var fromDay29OfTheShortMonth = calculator.CalculateProgramYearRange(new ProgramModel { StartMonth = 1, StartDay = 29, EndMonth = 2, EndDay = 10 }, new SettingsModel(), 0, false);
+
+            Assert.Equal(new[] { (41.0, 51.0) }, withinOneMonth.Select(r => (r.Start, r.End)));
+            Assert.Equal(new[] { (59.0, 69.0) }, fromDay29OfTheShortMonth.Select(r => (r.Start, r.End)));
+        }
+
+        [Fact]
+        public void AstroBarShowsTheWindowBeforeALaterRangeAndFillsTheDay()
+        {
+            var day = new RangeCollection { Astro = new Range(300, 1200) };
+            day.Add(new Range(600, 900));
+
+            var bar = new ChartValueProvider().GetChartValues(day, 1440).ToList();
+
+            Assert.Equal(new[] { (300.0, false, false), (300.0, false, true) }, bar.Take(2).Select(v => (v.Value, v.IsOn, v.IsAstro)));
+            Assert.Equal(1440.0, bar.Sum(v => v.Value));
+        }
+
+        [Fact]
+        public void MonthDayLabelsUseTheGivenCulture()
+        {
+            var formatter = new MonthDayValueFormatter(new DateTime(2026, 1, 1));
+            var french = new CultureInfo("fr-FR");
+
+            Assert.Equal(("févr.", "1 févr."), (formatter.Format(31, 365, french), formatter.Format(31, 30, french)));
+        }
+
+        [Fact]
+        public void ProgramTimesAndItemsAreFoundByValue()
+        {
+            Assert.Contains(new TimeInfo(new TimeSpan(6, 0, 0), false), new[] { new ProgramModel { HourOn = 6 }.GetOnTime() });
+            Assert.Equal(1, new List<string> { null, "Garden" }.AsEnumerable().IndexOf("Garden"));
         }
     }
 }

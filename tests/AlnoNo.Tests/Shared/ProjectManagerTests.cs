@@ -5,6 +5,7 @@ using AlnoNo.Components;
 using AlnoNo.Core.Arp;
 using AlnoNo.Core.Arp.Xml;
 using AlnoNo.Core.Arp.Xml.Models;
+using AlnoNo.Core.Components;
 using Xunit;
 
 namespace AlnoNo.Tests.Shared
@@ -75,6 +76,12 @@ namespace AlnoNo.Tests.Shared
             Assert.False(File.Exists(Path.Combine(import, "Shed.arp")));
             Assert.Equal(new[] { "Garage", "Shed" }, provider.DatabaseEngine.Value.Projects.GetAll().Select(p => p.Name).OrderBy(n => n));
             Assert.Equal(5, manager.Load(results[2].Project).File.Channels.Channels[0].Programs[0].Programs[0].HourOn);
+        }
+
+        [Fact]
+        public void TakenNameGetsTheNextFreeNumber()
+        {
+            Assert.Equal("Garden 2.arp", new NameManager().GetUniqueFileName("Garden.arp", new[] { "Garden.arp", "Garden 1.arp" }, false));
         }
     }
 }

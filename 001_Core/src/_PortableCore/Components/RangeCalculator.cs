@@ -250,12 +250,14 @@ namespace AlnoNo.Core.Components
 				{
 					if (program.StartDay > daysInMonth)
 					{
+						offset += daysInMonth;
 						continue;
 					}
 
 					startDay = program.StartDay;
 				}
-				else if (isEndMonth && program.EndDay <= daysInMonth)
+
+				if (isEndMonth && program.EndDay <= daysInMonth)
 				{
 					endDay = program.EndDay;
 				}
@@ -362,7 +364,7 @@ namespace AlnoNo.Core.Components
 				var end = ConvertToDayUnit(i == offDay ? timeOff : EndOfDay, secondsUnit);
 
 				var iList = range[i % range.Count];
-				foreach (var r in iList.Where(x => !x.IsException && x.End > start).ToList())
+				foreach (var r in iList.Where(x => !x.IsException && x.End > start && x.Start < end).ToList())
 				{
 					iList.Remove(r);
 

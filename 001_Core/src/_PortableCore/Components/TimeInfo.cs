@@ -49,6 +49,11 @@ namespace AlnoNo.Core.Components
 				return t2 == this;
 			}
 
+			if (obj is TimeInfo)
+			{
+				return (TimeInfo) obj == this;
+			}
+
 			return false;
 		}
 

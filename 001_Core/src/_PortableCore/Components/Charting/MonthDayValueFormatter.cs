@@ -21,14 +21,14 @@ namespace AlnoNo.Core.Components.Charting
 		{
 			var relDate = ReferenceDate.AddDays(days);
 
-			var day = relDate.ToString("MMM");
+			var day = relDate.ToString("MMM", cultureInfo);
 			if (range > 335)
 			{
 				return day;
 			}
 
-			var dateString = relDate.ToString("m");
-			var monthName = relDate.ToString("MMMM");
+			var dateString = relDate.ToString("m", cultureInfo);
+			var monthName = relDate.ToString("MMMM", cultureInfo);
 			return dateString.Replace(monthName, day);
 		}
 	}

@@ -74,7 +74,13 @@ namespace AlnoNo.Core.Components
                         else
                         {
                             if (astroStart > relative)
-                                yield return new ChartValue(astroStart - relative, false, true);
+                            {
+                                yield return new ChartValue(astroStart - relative, false, false);
+                                relative = astroStart;
+                            }
+
+                            if (start > relative)
+                                yield return new ChartValue(start - relative, false, true);
                         }
 
                         if (end < astroEnd)

@@ -54,7 +54,7 @@ namespace AlnoNo.Core.Components
 			if (end.Month < start.Month)
 			{
 				toYear++;
-				end = GetAdjustment(rules, toYear).DaylightTransitionEnd;
+				end = GetAdjustment(rules, toYear)?.DaylightTransitionEnd ?? end;
 			}
 
 			DateTime toDate = GetTransitionDateTime(end, toYear);

@@ -63,8 +63,8 @@ namespace AlnoNo.Core.Components
 					int currentSequenceNumber;
 					if (fileName.Length == originalName.Length && !incrementSequence)
 					{
-						string newValue = AddSequenceNumber(originalName, 1) + extension;
-						return GetUniqueFileName(newValue, fileNames, false);
+						string newValue = originalName + extension;
+						return GetUniqueFileName(newValue, fileNames, true);
 					}
 
 					if (TryParseSequenceNumber(fileName, out currentSequenceNumber))

@@ -19,7 +19,7 @@ namespace AlnoNo.Core.Components
 
 			while (enumerator.MoveNext())
 			{
-				if (enumerator.Current.Equals(item))
+				if (EqualityComparer<T>.Default.Equals(enumerator.Current, item))
 					return index;
 
 				index++;
