@@ -31,7 +31,7 @@ namespace AlnoNo.Core.Components
 		public void Dispose()
 		{
 			_stopWatch.Stop();
-			Log("Finished. Elapsed: {0}ms", _stopWatch.ElapsedTicks / 10000f);
+			Log("Finished. Elapsed: {0}ms", _stopWatch.Elapsed.TotalMilliseconds);
 		}
 
 		private void Log(string fmt, params object[] args)

@@ -9,7 +9,7 @@ namespace AlnoNo.Core.Components
 
 	public class NameManager
 	{
-		public static char[] ForbiddenChars = "<>/\\|:\'*?\t\r\n".ToCharArray();
+		public static char[] ForbiddenChars = "<>/\\|:\"*?\t\r\n".ToCharArray();
 
 		private const string SequenceSeparator = " ";
 

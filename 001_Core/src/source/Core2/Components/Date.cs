@@ -32,6 +32,8 @@ namespace AlnoNo.Core.Components
 			pattern = pattern.Replace("y", "");
 			while (!char.IsLetter(pattern.Last()))
 				pattern = pattern.Substring(0, pattern.Length - 1);
+			while (!char.IsLetter(pattern.First()))
+				pattern = pattern.Substring(1);
 
 			return pattern;
 		}

@@ -14,7 +14,7 @@ namespace AlnoNo.Core.Components
 		/// <returns>The zero-based index of the first occurrence of item within the entire list, if found; otherwise, –1.</returns>
 		public static int IndexOf<T>(this IEnumerable<T> enumerable, T item)
 		{
-			IEnumerator<T> enumerator = enumerable.GetEnumerator();
+			using IEnumerator<T> enumerator = enumerable.GetEnumerator();
 			int index = 0;
 
 			while (enumerator.MoveNext())
