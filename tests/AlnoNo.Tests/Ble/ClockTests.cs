@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using AlnoNo.Ble;
 using AlnoNo.Ble.Exceptions;
+using AlnoNo.Ble.Messaging;
 using AlnoNo.Bindings;
 using AlnoNo.Core.Arp;
 using AlnoNo.Core.Arp.Xml.Models;
@@ -69,6 +71,37 @@ namespace AlnoNo.Tests.Ble
             Assert.Equal(new DateTime(2030, 7, 14, 21, 5, 0), time.Value, TimeSpan.FromSeconds(2));
             Assert.Equal((true, AmberChannelStatusType.Auto, AmberChannelStatusType.ForceOn), (status.IsOneHourTestActive, status.ChannelOneStatusType, status.ChannelTwoStatusType));
             Assert.Equal(AmberChannelStatusType.ForceOn, polledStatus.ChannelTwoStatusType);
+        }
+
+        [Fact]
+        public async Task AReplyGoesToTheRequestWaitingForItNotToOneGivenUp()
+        {
+            using var provider = new TestObjectProvider();
+            var clock = await FindClockAsync(provider.DownloadViewModel.Value);
+            var server = provider.AmberBleServer.Value;
+            await clock.ConnectWithTimeoutAsync();
+            await server.AddClientAsync(clock);
+            clock.TryGetCharacteristic(clock.ServiceConfiguration.RecvUuid, out var replies);
+            Task<GetStatusResponseMessage> Post(CancellationToken token) => server.PostAsync<GetStatusRequestMessage, GetStatusResponseMessage>(clock, new GetStatusRequestMessage(), null, token, 1000, 1);
+
+            // on threads of their own: two requests are given up while their replies are lost, then the first thread asks again
+            using var mine = new CancellationTokenSource();
+            using var other = new CancellationTokenSource();
+            var reply = await Task.Factory.StartNew(() =>
+            {
+                replies.StopUpdatesAsync().Wait();
+                Post(mine.Token);
+                Task.Factory.StartNew(() => Post(other.Token), TaskCreationOptions.LongRunning).Wait();
+                Thread.Sleep(300);
+                mine.Cancel();
+                other.Cancel();
+                replies.StartUpdatesAsync().Wait();
+                return Post(default);
+            }, TaskCreationOptions.LongRunning).Unwrap();
+            await server.RemoveClientAsync(clock);
+            await clock.DisconnectAsync();
+
+            Assert.False(reply.IsError);
         }
 
         [Fact]

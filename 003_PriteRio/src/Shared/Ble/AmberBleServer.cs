@@ -186,6 +186,7 @@ namespace AlnoNo.Ble
                     finally
                     {
                         registration.Dispose();
+                        cts.Dispose();
                     }
                 }
                 while (true);
@@ -203,9 +204,12 @@ namespace AlnoNo.Ble
                 Tcs = tcs
             };
 
-            _waiters.AddOrUpdate(deviceId,
-                _ => { return new ConcurrentBag<Waiter>(new[] { waiter }); },
-                (_, bag) => { bag.Add(waiter); return bag; });
+            lock (_waiters)
+            {
+                _waiters.AddOrUpdate(deviceId,
+                    _ => { return new ConcurrentBag<Waiter>(new[] { waiter }); },
+                    (_, bag) => { bag.Add(waiter); return bag; });
+            }
         }
 
         private void RemoveWaiters(Guid deviceId)
@@ -259,11 +263,14 @@ namespace AlnoNo.Ble
             {
                 foreach (var waiter in waiters)
                 {
-                    if (waiter.Matcher(message))
+                    if (!waiter.Tcs.Task.IsCompleted && waiter.Matcher(message))
                     {
-                        _waiters.AddOrUpdate(deviceId,
-                            _ => { throw new InvalidOperationException("No new bag!"); },
-                            (_, bag) => { return new ConcurrentBag<Waiter>(bag.Except(new[] { waiter })); });
+                        lock (_waiters)
+                        {
+                            _waiters.AddOrUpdate(deviceId,
+                                _ => { throw new InvalidOperationException("No new bag!"); },
+                                (_, bag) => { return new ConcurrentBag<Waiter>(bag.Except(new[] { waiter })); });
+                        }
 
                         waiter.Tcs.TrySetResult(message);
                         return true;
