@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using AlnoNo.Ble;
@@ -102,6 +103,36 @@ namespace AlnoNo.Tests.Ble
             await clock.DisconnectAsync();
 
             Assert.False(reply.IsError);
+        }
+
+        [Fact]
+        public async Task ACommandEndsWhenItsCallerCancelsOrTheHandlerDisconnects()
+        {
+            using var provider = new TestObjectProvider();
+            var settings = provider.AmberSettingsHandler.Value;
+            using var cancel = new CancellationTokenSource();
+
+            var status = settings.ExecuteCommandSetStatusAsync(new AmberStatus(), cancel.Token);
+            var name = settings.ExecuteCommandSetNameAsync("Shed");
+            cancel.Cancel();
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => status.WaitAsync(TimeSpan.FromSeconds(5)));
+            await settings.DisconnectAsync();
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => name.WaitAsync(TimeSpan.FromSeconds(5)));
+        }
+
+        [Fact]
+        public async Task APasswordOtherThanSixDigitsIsRefused()
+        {
+            using var provider = new TestObjectProvider();
+            var clock = await FindClockAsync(provider.DownloadViewModel.Value);
+            var settings = provider.AmberSettingsHandler.Value;
+            await settings.ConnectAsync(clock);
+
+            var error = await Record.ExceptionAsync(() => settings.ExecuteCommandSetPassAsync(Encoding.ASCII.GetBytes("abcdef")));
+            await settings.DisconnectAsync();
+
+            Assert.IsType<AmberBleException>(error);
+            Assert.Equal("000000", ((SimulatedBluetoothLE)CrossBluetoothLE.Current).Clocks[0].Password);
         }
 
         [Fact]

@@ -130,7 +130,10 @@ namespace AlnoNo.Ble
 
                     while (_commandQueue.Count > 0)
                     {
-                        _commandQueue.TryTake(out (string Command, object[] Args) _);
+                        if (_commandQueue.TryTake(out (string Command, object[] Args) command))
+                        {
+                            ((dynamic)command.Args[1]).TrySetCanceled();
+                        }
                     }
 
                     if (sync)
@@ -196,6 +199,7 @@ namespace AlnoNo.Ble
         public Task<AmberStatus> ExecuteCommandSetStatusAsync(AmberStatus status, CancellationToken cancellationToken = default)
         {
             TaskCompletionSource<AmberStatus> tcs = new TaskCompletionSource<AmberStatus>(cancellationToken);
+            cancellationToken.Register(() => tcs.TrySetCanceled(cancellationToken));
             ExecuteCommand(nameof(SetStatusAsync), status, tcs);
             return tcs.Task;
         }
@@ -207,6 +211,7 @@ namespace AlnoNo.Ble
         public Task<byte> ExecuteCommandSetExtraAsync(byte extraByte, CancellationToken cancellationToken = default)
         {
             TaskCompletionSource<byte> tcs = new TaskCompletionSource<byte>(cancellationToken);
+            cancellationToken.Register(() => tcs.TrySetCanceled(cancellationToken));
             ExecuteCommand(nameof(SetExtraAsync), extraByte, tcs);
             return tcs.Task;
         }
@@ -218,6 +223,7 @@ namespace AlnoNo.Ble
         public Task<bool> ExecuteCommandSetNameAsync(string newName, CancellationToken cancellationToken = default)
         {
             TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>(cancellationToken);
+            cancellationToken.Register(() => tcs.TrySetCanceled(cancellationToken));
             ExecuteCommand(nameof(SetNameAsync), newName, tcs);
             return tcs.Task;
         }
@@ -229,6 +235,7 @@ namespace AlnoNo.Ble
         public Task<bool> ExecuteCommandSetPassAsync(byte[] pass, CancellationToken cancellationToken = default)
         {
             TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>(cancellationToken);
+            cancellationToken.Register(() => tcs.TrySetCanceled(cancellationToken));
             ExecuteCommand(nameof(SetPassAsync), pass, tcs);
             return tcs.Task;
         }
@@ -240,6 +247,7 @@ namespace AlnoNo.Ble
         public Task<DateTime?> ExecuteCommandSetDateTimeAsync(DateTime dateTims, CancellationToken cancellationToken = default)
         {
             TaskCompletionSource<DateTime?> tcs = new TaskCompletionSource<DateTime?>(cancellationToken);
+            cancellationToken.Register(() => tcs.TrySetCanceled(cancellationToken));
             ExecuteCommand(nameof(SetDateTimeAsync), dateTims, tcs);
             return tcs.Task;
         }
@@ -417,7 +425,7 @@ namespace AlnoNo.Ble
                                 try
                                 {
                                     DateTime? dateTime = await SetDateTimeAsync((DateTime)command.Args[0], cancellationToken);
-                                    tcs?.SetResult(dateTime);
+                                    tcs?.TrySetResult(dateTime);
 
                                     /*** Begin Main Thread ***/
                                     RunOnUIThread.Invoke(() =>
@@ -591,12 +599,9 @@ namespace AlnoNo.Ble
                 throw new AmberBleException("Invalid password parameter.");
             }
 
-            if (pass.Length != 6)
+            if (pass.Length != 6 || !pass.All(d => d >= 0x30 && d <= 0x39))
             {
-                if (!pass.All(d => d == 0x30 || d == 0x31))
-                {
-                    throw new AmberBleException("New password musst contain 6 digits.");
-                }
+                throw new AmberBleException("New password musst contain 6 digits.");
             }
 
             if (_bleDevice.TryGetCharacteristic(BleDevice.PasswordUuid, out ICharacteristic characteristic))
