@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -12,6 +13,7 @@ using AlnoNo.Core.Arp.Xml.Models;
 using AlnoNo.Core.Ble;
 using AlnoNo.ViewModels.Devices;
 using Plugin.BLE;
+using Plugin.BLE.Abstractions;
 using Plugin.BLE.Simulation;
 using Xunit;
 
@@ -133,6 +135,19 @@ namespace AlnoNo.Tests.Ble
 
             Assert.IsType<AmberBleException>(error);
             Assert.Equal("000000", ((SimulatedBluetoothLE)CrossBluetoothLE.Current).Clocks[0].Password);
+        }
+
+        [Fact]
+        public async Task ARestoreWhoseCommandFailsStillDisconnects()
+        {
+            using var provider = new TestObjectProvider();
+            var clock = await FindClockAsync(provider.DownloadViewModel.Value);
+            var command = new TaskCompletionSource<byte[]>();
+            command.SetException(new IOException("restore.bin not found"));
+
+            await Assert.ThrowsAsync<IOException>(() => AmberDeviceController.ExecuteBluetoothConfigurationReset(clock, command));
+
+            Assert.Equal(DeviceState.Disconnected, ((SimulatedBluetoothLE)CrossBluetoothLE.Current).Clocks[0].State);
         }
 
         [Fact]

@@ -36,17 +36,22 @@ namespace AlnoNo.Ble
             var state = await bleDevice.ConnectWithTimeoutAsync();
             if (state == DeviceState.Connected)
             {
-                var restoreCommand = await tokenSource.Task;
-                if (bleDevice.TryGetCharacteristic(BleDevice.RestoreUuid, out var characteristic))
+                try
                 {
-                    if (restoreCommand != null)
+                    var restoreCommand = await tokenSource.Task;
+                    if (bleDevice.TryGetCharacteristic(BleDevice.RestoreUuid, out var characteristic))
                     {
-                        result = await characteristic.WriteAsync(restoreCommand, new CancellationTokenSource(3000).Token);
+                        if (restoreCommand != null)
+                        {
+                            result = await characteristic.WriteAsync(restoreCommand, new CancellationTokenSource(3000).Token);
+                        }
+                        await Task.Delay(500);
                     }
-                    await Task.Delay(500);
                 }
-
-                await bleDevice.DisconnectAsync();
+                finally
+                {
+                    await bleDevice.DisconnectAsync();
+                }
             }
 
             return result;
