@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.Bluetooth;
 using Android.StandIn;
 using Android.Text;
@@ -199,6 +200,31 @@ namespace AlnoNo.Tests.App
             app.Do("menu Direct control");
             Assert.Contains("[settingName] \"One-hour test\"  [settingOn] [x]", app.Do("item 1 settingOn"));
             Until(app, "[settingValue] \"One-hour test active\"", "back");
+        }
+
+        [Fact]
+        public async Task DirectControlTellsOfALostConnectionAndSendsNothingWithoutAStatus()
+        {
+            using var provider = new TestObjectProvider();
+            var devices = provider.DownloadViewModel.Value;
+            devices.OnViewAppearing();
+            for (var i = 0; i < 200 && devices.Devices.Count == 0; i++)
+                await Task.Delay(50);
+            devices.OnViewDisappearing();
+            var status = provider.AmberSettingsHandler.Value.DeviceStatus;
+            var control = provider.DirectControlDeviceViewModel.Value;
+            control.Update(devices.Devices.Single());
+            for (var i = 0; i < 100 && status.Value == null; i++)
+                await Task.Delay(50);
+
+            Ble.Clocks[0].DropConnection();
+            control.Test.Value.SetValue(true);
+            control.Test.Command.Execute(null);
+            for (var i = 0; i < 100 && (status.Value != null || provider.Views.Dialogs.Count == 0); i++)
+                await Task.Delay(50);
+            control.Test.Command.Execute(null);
+
+            Assert.Equal(new[] { "message_connection_loss" }, provider.Views.Dialogs);
         }
 
         [Fact]

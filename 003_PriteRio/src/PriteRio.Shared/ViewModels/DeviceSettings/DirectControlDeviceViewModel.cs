@@ -174,6 +174,8 @@ namespace AlnoNo.ViewModels.DeviceSettings
         private async void OnToggleTest()
         {
             AmberStatus amberStatus = _amberSettingsHandler.DeviceStatus.Value as AmberStatus;
+            if (amberStatus == null)
+                return;
             amberStatus.IsOneHourTestActive = (bool)Test.Value.Value;
 
             await SafeExecuteCommandSetStatus(amberStatus);
@@ -189,6 +191,8 @@ namespace AlnoNo.ViewModels.DeviceSettings
                 FunctionChannel1.Value.SetValue(value);
 
                 AmberStatus amberStatus = _amberSettingsHandler.DeviceStatus.Value as AmberStatus;
+                if (amberStatus == null)
+                    return;
                 amberStatus.ChannelOneStatusType = value;
 
                 await SafeExecuteCommandSetStatus(amberStatus);
@@ -205,6 +209,8 @@ namespace AlnoNo.ViewModels.DeviceSettings
                 FunctionChannel2.Value.SetValue(value);
 
                 AmberStatus amberStatus = _amberSettingsHandler.DeviceStatus.Value as AmberStatus;
+                if (amberStatus == null)
+                    return;
                 amberStatus.ChannelTwoStatusType = value;
 
                 await SafeExecuteCommandSetStatus(amberStatus);
@@ -221,8 +227,20 @@ namespace AlnoNo.ViewModels.DeviceSettings
 
                 UpdateEnabledState(status);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await _viewService.MessageAsync(new MessageViewModel()
+                {
+                    Message = _deviceExceptionHandlerService.GetErrorMessage(ex, new DeviceExceptionI18nKeys()
+                    {
+                        MessageProtocolTimeout = "message_settingstimeout",
+                        MessageProtocolUnexpectedError = "message_settingsunexpectederror",
+                        MessageProtocolError = "message_settingsprotocolerror",
+                    }),
+                    IsCancelable = true,
+                    Title = _i18n.Get("error_title"),
+                    NegativeButtonText = _i18n.Get("ok"),
+                });
             }
             finally
             {
