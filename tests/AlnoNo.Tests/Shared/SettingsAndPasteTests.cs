@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using AlnoNo.Components.Settings;
 using AlnoNo.Core.Arp;
 using AlnoNo.Core.Arp.Xml.Models;
 using AlnoNo.Core.Components;
@@ -24,6 +25,24 @@ namespace AlnoNo.Tests.Shared
             Assert.Equal((dst.From.Date, dst.To.Date), (settings.SummerTimeFrom, settings.SummerTimeTo));
             Assert.Equal((6, 4), (settings.SunriseEarlyMonth, settings.SunriseEarlyHour));
             Assert.Equal((12, 15), (settings.SunsetEarlyMonth, settings.SunsetEarlyHour));
+        }
+
+        [Fact]
+        public void ASettingAppliedOrSetAfterAResetKeepsItsValue()
+        {
+            using var provider = new TestObjectProvider();
+            var settings = provider.ProjectManager.Value.Load(provider.ProjectManager.Value.Create("Porch", ClockType.D22Astro)).File.Settings;
+            (settings.ExpertModeActive, settings.LengthMinute) = (1, 15);
+            var entries = provider.SettingsBuilder.Value.Build(ClockType.D22Astro, settings);
+            var expertMode = entries.FirstOrDefaultSetting<SettingEntry<bool>>(SettingId.ExpertMode);
+
+            entries.Reset();
+            expertMode.Apply();
+            Assert.Equal((1, 15), (settings.ExpertModeActive, settings.LengthMinute));
+
+            entries.Reset();
+            expertMode.Value = false;
+            Assert.Equal((0, false), (settings.ExpertModeActive, expertMode.Value));
         }
 
         [Fact]

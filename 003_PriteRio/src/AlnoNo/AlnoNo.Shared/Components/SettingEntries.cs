@@ -89,6 +89,8 @@ namespace AlnoNo.Components.Settings
 
 		protected override void ClearItems()
 		{
+			for(var i = Count - 1; i >= 0; i--)
+				RemoveItem(i);
 			base.ClearItems();
 			_basic = null;
 			_advanced = null;
@@ -309,7 +311,7 @@ namespace AlnoNo.Components.Settings
 
 		public override void Apply()
 		{
-			SetValue((TValue)_value);
+			SetValue((TValue)GetValue());
 			if(_value != null)
 				_value.HasValueChanged = false;
 		}
@@ -350,7 +352,7 @@ namespace AlnoNo.Components.Settings
 		public void SetValue(TValue value)
 		{
 			_setValue(value);
-			_value.Value = value;
+			GetValue().Value = value;
 			OnValueChanged();
 		}
 
