@@ -5,11 +5,13 @@ using Android.Bluetooth;
 using Android.StandIn;
 using Android.Text;
 using Android.Widget;
+using AlnoNo.Bindings;
 using AlnoNo.Components.Settings;
 using AlnoNo.Core.Arp;
 using AlnoNo.Core.Arp.Xml.Models;
 using AlnoNo.Core.Components;
 using AlnoNo.Droid;
+using AlnoNo.ViewModels.DeviceSettings;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Simulation;
@@ -179,6 +181,19 @@ namespace AlnoNo.Tests.App
             Assert.Equal("123456", garage.Password);
             Assert.Equal(Bond.None, bond.BondState);
             Assert.Contains("== MainActivity: Device settings", app.Do("screen"));
+        }
+
+        [Fact]
+        public void TheShownClockTimeRunsOnFromTheTimeItWasLastGiven()
+        {
+            using var provider = new TestObjectProvider();
+            var time = new DeviceSettingsDeviceTimeDateItem(provider.I18N.Value) { Value = new ObservableObject<object>(null) };
+            time.Value.SetValue(new DateTime(2030, 5, 6, 7, 0, 0));
+
+            time.Value = new ObservableObject<object>(new DateTime(2020, 1, 1, 12, 0, 0));
+            time.Update();
+
+            Assert.Equal(new DateTime(2020, 1, 1, 12, 0, 0), (DateTime)time.Value.Value, TimeSpan.FromSeconds(5));
         }
 
         [Fact]

@@ -36,6 +36,7 @@ namespace AlnoNo.ViewModels.DeviceSettings
                 if (base.Value != null)
                 {
                     base.Value.ValueChanged += OnValueChanged;
+                    OnValueChanged(base.Value, new ValueChangedEventArgs<object>(null, base.Value.Value));
                 }
             }
         }
