@@ -82,7 +82,7 @@ namespace AlnoNo.Logging
         {
             if (level == LogLevel.Debug) return;
             string messageFormat = $"{DateTime.UtcNow:s}|{level}|{_name}|{text}";
-            string msg = String.Format(messageFormat, args);
+            string msg = args?.Length > 0 ? String.Format(messageFormat, args) : messageFormat;
 
             if (level == LogLevel.Error || level == LogLevel.Fatal)
             {
