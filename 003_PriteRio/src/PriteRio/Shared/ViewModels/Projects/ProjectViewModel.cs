@@ -286,7 +286,7 @@ namespace AlnoNo.ViewModels.Projects
                     {
                         int addCalProgHeadAt = ClockSettings.CanExceptionPrograms
                                                 ? channelPrograms.IndexOf(x => x.ProgramType == Core.Arp.ProgramType.Exception)
-                                                : channelPrograms.IndexOf(x => x.ProgramType == Core.Arp.ProgramType.Weekly);
+                                                : channelPrograms.Count;
                         channelPrograms.Insert(addCalProgHeadAt, CreateHeaderItem(Core.Arp.ProgramType.Calendar, 0, channelIndex));
                     }
                 }
@@ -296,14 +296,14 @@ namespace AlnoNo.ViewModels.Projects
                     {
                         int addCalProgHeadAt = ClockSettings.CanExceptionPrograms
                                                 ? headerItems.IndexOf(x => x.ProgramType == Core.Arp.ProgramType.Exception)
-                                                : headerItems.IndexOf(x => x.ProgramType == Core.Arp.ProgramType.Weekly);
+                                                : headerItems.Count;
                         headerItems.Insert(addCalProgHeadAt, CreateHeaderItem(Core.Arp.ProgramType.Calendar, 0, channelIndex));
                     }
                     if (!channelPrograms.Any(x => x.ProgramType == Core.Arp.ProgramType.Calendar))
                     {
                         int addCalProgHeadAt = ClockSettings.CanExceptionPrograms
                                             ? channelPrograms.IndexOf(x => x.ProgramType == Core.Arp.ProgramType.Exception)
-                                            : channelPrograms.IndexOf(x => x.ProgramType == Core.Arp.ProgramType.Weekly);
+                                            : channelPrograms.Count;
                         channelPrograms.Insert(addCalProgHeadAt, ProgramItem.CreateItems(Core.Arp.ProgramType.Calendar, channelIndex, Enumerable.Empty<ProgramItem>()));
                     }
                 }
@@ -329,7 +329,7 @@ namespace AlnoNo.ViewModels.Projects
             channelPrograms = ChannelsPrograms[channelIndex].Value as IList<ProgramItem>;
             if (!_isAddHeadersToList)
             {
-                channelPrograms = channelPrograms[(int)programType].Items;
+                channelPrograms = channelPrograms.First(x => x.ProgramType == programType).Items;
             }
             var headers     = _isAddHeadersToList ? channelPrograms : ChannelsHeaders[channelIndex];
             var hdrIdx      = headers.IndexOf(x => x.ProgramType == programType);
