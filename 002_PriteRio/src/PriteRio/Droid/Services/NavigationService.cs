@@ -114,7 +114,7 @@ namespace AlnoNo.Droid.Services
                 { NavigationId.Help, new NavigationInfo(typeof(HelpFragment)) },
                 { NavigationId.About, new NavigationInfo(typeof(AboutFragment)) },
                 { NavigationId.NewProjectCountry, new NavigationInfo(typeof(NewProjectChooseClockTypeFragment)) },
-                { NavigationId.NewProject, new NavigationInfo(typeof(NewProjectEnterNameFragment), true) },
+                { NavigationId.NewProjectEnterName, new NavigationInfo(typeof(NewProjectEnterNameFragment), true) },
                 { NavigationId.EditProject, new NavigationInfo(typeof(EditProjectFragment), true) },
                 { NavigationId.UploadDevice, new NavigationInfo(typeof(UploadFragment), true) },
                 { NavigationId.RenameProject, new NavigationInfo(typeof(RenameProjectFragment), true) },
@@ -136,6 +136,7 @@ namespace AlnoNo.Droid.Services
 
             _navigationActivities = new Dictionary<NavigationId, NavigationInfo>
             {
+                { NavigationId.NewProject, new NavigationInfo(typeof(NewProjectActivity)) },
                 { NavigationId.ExternalImportInfo, new NavigationInfo(typeof(NewProjectActivity)) },
             };
 

@@ -37,12 +37,12 @@ namespace AlnoNo.Services
         ProgramUnits,
         RemoteControl,
         WeekSimulation,
+        NewProjectEnterName,
 
         Devices = DevicesDownload,
         DownloadProject = DevicesDownload,
         UploadProject = UploadDevice,
         NewProjectChooseClockType = NewProjectCountry,
-        NewProjectEnterName = NewProject,
         Settings = SubSettings,
         Init = ImportProject,
         FindLocation = SettingsFindLocation

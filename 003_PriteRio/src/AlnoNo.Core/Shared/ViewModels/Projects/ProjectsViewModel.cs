@@ -185,7 +185,7 @@ namespace AlnoNo.ViewModels.Projects
 
         private void OnNewProject()
         {
-            _navigationService.NavigateTo<IView<NewProjectViewModel>>(NavigationId.ExternalImportInfo,
+            _navigationService.NavigateTo<IView<NewProjectViewModel>>(NavigationId.NewProject,
                 view => view.ViewModel.Initialize(view.Uid), view =>
                 {
                     if (view.ViewModel.IsAccepted)
