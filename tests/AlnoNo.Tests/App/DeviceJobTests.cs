@@ -218,7 +218,7 @@ namespace AlnoNo.Tests.App
         }
 
         [Fact]
-        public async Task DirectControlTellsOfALostConnectionAndSendsNothingWithoutAStatus()
+        public async Task DirectControlTellsOfAStatusTheClockDoesNotTakeAndSendsNothingWithoutAStatus()
         {
             using var provider = new TestObjectProvider();
             var devices = provider.DownloadViewModel.Value;
@@ -232,14 +232,22 @@ namespace AlnoNo.Tests.App
             for (var i = 0; i < 100 && status.Value == null; i++)
                 await Task.Delay(50);
 
-            Ble.Clocks[0].DropConnection();
+            // the clock stops answering: the status is not taken
+            var clock = devices.Devices.Single().BleDevice;
+            clock.TryGetCharacteristic(clock.ServiceConfiguration.RecvUuid, out var replies);
+            await replies.StopUpdatesAsync();
             control.Test.Value.SetValue(true);
             control.Test.Command.Execute(null);
-            for (var i = 0; i < 100 && (status.Value != null || provider.Views.Dialogs.Count == 0); i++)
+            for (var i = 0; i < 400 && provider.Views.Dialogs.Count == 0; i++)
+                await Task.Delay(50);
+
+            // the connection drops: no status is left to send
+            Ble.Clocks[0].DropConnection();
+            for (var i = 0; i < 400 && status.Value != null; i++)
                 await Task.Delay(50);
             control.Test.Command.Execute(null);
 
-            Assert.Equal(new[] { "message_connection_loss" }, provider.Views.Dialogs);
+            Assert.Equal(new[] { "message_settingstimeout" }, provider.Views.Dialogs);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using AlnoNo.Bindings;
 using AlnoNo.ViewModels.Devices;
 using AlnoNo.Ble;
+using AlnoNo.Ble.Exceptions;
 using AlnoNo.Services;
 using AlnoNo.Services.View;
 using System;
@@ -226,6 +227,10 @@ namespace AlnoNo.ViewModels.DeviceSettings
                 await _amberSettingsHandler.ExecuteCommandSetStatusAsync(status);
 
                 UpdateEnabledState(status);
+            }
+            catch (AmberBleDisconnectException)
+            {
+                // a lost connection is reported by the settings handler's error action
             }
             catch (Exception ex)
             {
