@@ -70,6 +70,7 @@ namespace AlnoNo.Core.Ble
         public virtual void Release()
         {
             _characteristics.Clear();
+            CanChangeName = CanChangePassword = CanRestoreDevice = false;
         }
 
         public bool TryGetCharacteristic(Guid characteristicUuid, out ICharacteristic characteristic)

@@ -62,7 +62,8 @@ namespace AlnoNo.Droid.Components
 
             // コンパチブル デバイスの名前
             string deviceName = TargetDevice?.Name;
-            if (deviceName is null)
+            var device = intent.GetParcelableExtra(BluetoothDevice.ExtraDevice) as BluetoothDevice;
+            if (deviceName is null || device?.Address != NativeTargetDevice?.Address)
             {
                 return;
             }
