@@ -14,14 +14,14 @@ namespace AlnoNo.Core.Arp.Binary.Models
         public BCDModel StartDay;
         public BCDModel StartMonth;
         public BCDModel StartYear;
-        public WeedDayFlagsModel WeekDaysOn;
+        public WeekDayFlagsModel WeekDaysOn;
         public BCDModel HourOn;
         public BCDModel MinuteOn;
         public BCDModel SecondOn;
         public BCDModel EndDay;
         public BCDModel EndMonth;
         public BCDModel EndYear;
-        public WeedDayFlagsModel WeekDaysOff;
+        public WeekDayFlagsModel WeekDaysOff;
         public BCDModel HourOff;
         public BCDModel MinuteOff;
         public BCDModel SecondOff;

@@ -7,7 +7,7 @@ namespace AlnoNo.Core.Arp.Binary.Models
     /// Stores boolean flags for each week day in a single byte.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi, Size = 1)]
-    public struct WeedDayFlagsModel
+    public struct WeekDayFlagsModel
     {
         internal byte Byte;
 
