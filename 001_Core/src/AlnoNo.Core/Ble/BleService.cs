@@ -214,7 +214,7 @@ namespace AlnoNo.Core.Ble
             }
         }
 
-        public void RescannDevice(BleDevice device)
+        public void RescanDevice(BleDevice device)
         {
             var deviceId = device?.Device?.Id;
             if (deviceId.HasValue)

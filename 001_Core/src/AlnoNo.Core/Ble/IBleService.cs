@@ -18,6 +18,6 @@ namespace AlnoNo.Core.Ble
 
         void StopScanningForDevices();
 
-        void RescannDevice(BleDevice device);
+        void RescanDevice(BleDevice device);
     }
 }

@@ -289,7 +289,7 @@ namespace AlnoNo.ViewModels.DeviceSettings
                         NegativeButtonText = _i18n.Get("ok"),
                     });
                     OnUnboundDevice?.Invoke(Device?.BleDevice);
-                    _bleService.RescannDevice(Device?.BleDevice);
+                    _bleService.RescanDevice(Device?.BleDevice);
                     _navigationService.Close(NavigationUid, CloseBehaviour.Include);
                 }
                 catch (Exception ex)
