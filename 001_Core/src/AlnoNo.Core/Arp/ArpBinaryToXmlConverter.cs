@@ -66,7 +66,7 @@ namespace AlnoNo.Core.Arp
                 if (channelProgramsModels[i].HasValidPrograms)
                 {
                     // the inverse of ClockTypeExtensions.MapProgramFor: programs beyond the first 28 stand in the next channel's block
-                    var channel = i > 0 && maxProgramCount > ClockTypeExtensions.DefaultProgrammCount ? i - 1 : i;
+                    var channel = i > 0 && maxProgramCount > ClockTypeExtensions.DefaultProgramCount ? i - 1 : i;
                     ConvertChannelPrograms(channelsModel.Channels[channel], channelProgramsModels[i]);
                 }
             }

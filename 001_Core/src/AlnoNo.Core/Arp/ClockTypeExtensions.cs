@@ -22,7 +22,7 @@ namespace AlnoNo.Core.Arp
         /// <summary>
         /// Standard count of programms per type.
         /// </summary>
-        public const int DefaultProgrammCount = 28;
+        public const int DefaultProgramCount = 28;
 
         /// <summary>
         /// Returns the <see cref="ClockSettings"/> of the given <see cref="ClockType"/>.
@@ -570,7 +570,7 @@ namespace AlnoNo.Core.Arp
         public static int GetMaxWeekProgramCount(this ClockType clockType)
         {
             if (CanCalendarPrograms(clockType) || CanExceptionPrograms(clockType))
-                return DefaultProgrammCount;
+                return DefaultProgramCount;
 
             switch (clockType)
             {
@@ -582,9 +582,9 @@ namespace AlnoNo.Core.Arp
                 case ClockType.D22Astro:
                 case ClockType.D22DCFGPS:
                 case ClockType.DY22DCFGPS:
-                    return DefaultProgrammCount;
+                    return DefaultProgramCount;
             }
-            return DefaultProgrammCount * 2;
+            return DefaultProgramCount * 2;
         }
 
         /// <summary>
@@ -595,7 +595,7 @@ namespace AlnoNo.Core.Arp
         public static int GetMaxCalendarProgramCount(this ClockType clockType)
         {
             if (CanCalendarPrograms(clockType))
-                return DefaultProgrammCount;
+                return DefaultProgramCount;
             return 0;
         }
 
@@ -607,7 +607,7 @@ namespace AlnoNo.Core.Arp
         public static int GetMaxExceptionProgramCount(this ClockType clockType)
         {
             if (CanExceptionPrograms(clockType))
-                return DefaultProgrammCount;
+                return DefaultProgramCount;
             return 0;
         }
 
@@ -640,13 +640,13 @@ namespace AlnoNo.Core.Arp
         /// <param name="programIndex">Index of Program of given channel, that will be returned.</param>
         public static void MapProgramFor(this ClockType clockType, ProgramType type, ref int channelIndex, ref int programIndex)
         {
-            if (GetMaxProgramCountFor(clockType, type) <= DefaultProgrammCount)
+            if (GetMaxProgramCountFor(clockType, type) <= DefaultProgramCount)
                 return;
 
-            if (programIndex >= DefaultProgrammCount)
+            if (programIndex >= DefaultProgramCount)
             {
                 channelIndex += 1;
-                programIndex -= DefaultProgrammCount;
+                programIndex -= DefaultProgramCount;
             }
         }
 
