@@ -21,15 +21,15 @@ namespace AlnoNo.Core.Components.Charting
 		{
 			var relDate = ReferenceDate.AddDays(days);
 
-			var day = relDate.ToString("MMM", cultureInfo);
+			var shortMonthName = relDate.ToString("MMM", cultureInfo);
 			if (range > 335)
 			{
-				return day;
+				return shortMonthName;
 			}
 
 			var dateString = relDate.ToString("m", cultureInfo);
 			var monthName = relDate.ToString("MMMM", cultureInfo);
-			return dateString.Replace(monthName, day);
+			return dateString.Replace(monthName, shortMonthName);
 		}
 	}
 }
