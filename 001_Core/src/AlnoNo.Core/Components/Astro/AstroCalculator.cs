@@ -31,10 +31,10 @@ namespace AlnoNo.Core.Components.Astro
                 Sunrise = new DayTime(),
                 Sunset = new DayTime()
             };
-            var ap = new AstroSummerCalculator(p.Summer);
-            for (var date = ap.StartDate; date <= ap.EndDate; date = date.AddDays(1))
+            var summerCalculator = new AstroSummerCalculator(p.Summer);
+            for (var date = summerCalculator.StartDate; date <= summerCalculator.EndDate; date = date.AddDays(1))
             {
-                var isSummer = ap.IsSummer(date);
+                var isSummer = summerCalculator.IsSummer(date);
                 var astro = this.CalculateAstro(date, p.Width, p.Length, p.TimeZone, isSummer, p.SunriseOffset, p.SunsetOffset, p.OffsetType, p.SunriseCorrection, p.SunsetCorrection);
                 var sunrise = TimeSpan.FromHours(astro.Sunrise);
                 var sunset = TimeSpan.FromHours(astro.Sunset);
