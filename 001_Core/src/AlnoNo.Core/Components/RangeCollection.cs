@@ -41,33 +41,33 @@ namespace AlnoNo.Core.Components
 
 		public IEnumerable<Range> Reduce()
 		{
-			Range? red = null;
+			Range? reduced = null;
 
 			var iter = GetEnumerator();
 			while (iter.MoveNext())
 			{
 				var curr = iter.Current;
-				if (red == null)
+				if (reduced == null)
 				{
-					red = curr;
+					reduced = curr;
 					continue;
 				}
 
-				var _red = red.Value;
-				if (curr.Start <= _red.End)
+				var reducedRange = reduced.Value;
+				if (curr.Start <= reducedRange.End)
 				{
-					red = new Range(_red.Start, Math.Max(_red.End, curr.End), _red.IsException);
+					reduced = new Range(reducedRange.Start, Math.Max(reducedRange.End, curr.End), reducedRange.IsException);
 				}
 				else
 				{
-					yield return _red;
-					red = curr;
+					yield return reducedRange;
+					reduced = curr;
 				}
 			}
 
-			if (red != null)
+			if (reduced != null)
 			{
-				yield return red.Value;
+				yield return reduced.Value;
 			}
 		}
 
