@@ -304,12 +304,12 @@ namespace AlnoNo.Core.Arp
 
             if (settingsModel.ClockType.CanLux())
             {
-                _dataConverter.ConvertDouble(System.Convert.ToDouble(settingsModel.ThresholdOn, GermanCultureInfo), out var first, out var second);
-                _dataConverter.ConvertDouble(System.Convert.ToDouble(settingsModel.ThresholdOff, GermanCultureInfo), out var third, out var fourth);
-                eepromModel.SunriseCorrectionFactor = first;
-                eepromModel.SunriseCorrectionFactor2 = third;
-                eepromModel.SunsetCorrectionFactor = second;
-                eepromModel.SunsetCorrectionFactor2 = fourth;
+                _dataConverter.ConvertDouble(System.Convert.ToDouble(settingsModel.ThresholdOn, GermanCultureInfo), out var thresholdOnMantissa, out var thresholdOnExponent);
+                _dataConverter.ConvertDouble(System.Convert.ToDouble(settingsModel.ThresholdOff, GermanCultureInfo), out var thresholdOffMantissa, out var thresholdOffExponent);
+                eepromModel.SunriseCorrectionFactor = thresholdOnMantissa;
+                eepromModel.SunriseCorrectionFactor2 = thresholdOffMantissa;
+                eepromModel.SunsetCorrectionFactor = thresholdOnExponent;
+                eepromModel.SunsetCorrectionFactor2 = thresholdOffExponent;
 
                 eepromModel.SwitchDelay1 = (byte)(settingsModel.SwitchDelay >> 8);
                 eepromModel.SwitchDelay2 = (byte)(settingsModel.SwitchDelay & 0xFF);

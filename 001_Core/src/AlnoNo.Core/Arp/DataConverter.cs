@@ -130,21 +130,21 @@ namespace AlnoNo.Core.Arp
         /// <summary>
         /// Converts the 2 <see cref="BCDModel"/>s to normal double value.
         /// </summary>
-        /// <param name="bcdModel1"><see cref="BCDModel"/> to convert.</param>
-        /// <param name="bcdModel2"><see cref="BCDModel"/> to convert.</param>
+        /// <param name="mantissa"><see cref="BCDModel"/> to convert.</param>
+        /// <param name="exponent"><see cref="BCDModel"/> to convert.</param>
         /// <returns>Returns the converted double value.</returns>
-        public double ConvertDouble(BCDModel bcdModel1, BCDModel bcdModel2)
+        public double ConvertDouble(BCDModel mantissa, BCDModel exponent)
         {
-            return (bcdModel1.Byte * Math.Pow(10, bcdModel2.Byte - 1));
+            return (mantissa.Byte * Math.Pow(10, exponent.Byte - 1));
         }
 
-        public void ConvertDouble(double value, out BCDModel bcdModel1, out BCDModel bcdModel2)
+        public void ConvertDouble(double value, out BCDModel mantissa, out BCDModel exponent)
         {
             if (!MantissaExponentTable.TryGetValue(value, out var tuple))
                 MantissaExponentTable.TryGetValue(1.0, out tuple);
 
-            bcdModel1.Byte = (byte)tuple.Item1;
-            bcdModel2.Byte = (byte)tuple.Item2;
+            mantissa.Byte = (byte)tuple.Item1;
+            exponent.Byte = (byte)tuple.Item2;
         }
 
         /// <summary>
