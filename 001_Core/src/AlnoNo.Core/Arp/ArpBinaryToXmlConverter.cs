@@ -108,14 +108,13 @@ namespace AlnoNo.Core.Arp
             {
                 Agreed = 1,
                 ProgramType = type,
-                ExceptionType = (ExceptionType)(pt.Exception
+                ExceptionType = pt.Exception
                     ? pt.Type0
                         ? ExceptionType.ExceptionExcludes
                         : pt.Type1
                             ? ExceptionType.ExceptionIncludes
                             : ExceptionType.ExceptionWithPeriod
-                    : ExceptionType.ExceptionIncludes
-                ),
+                    : ExceptionType.ExceptionIncludes,
                 Period = programModel.TypeModel.Period ? 1 : 0,
                 MonOn = programModel.WeekDaysOn.IsMonday ? 1 : 0,
                 TueOn = programModel.WeekDaysOn.IsTuesday ? 1 : 0,

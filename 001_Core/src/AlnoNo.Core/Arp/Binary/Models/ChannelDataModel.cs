@@ -15,7 +15,7 @@ namespace AlnoNo.Core.Arp.Binary.Models
             get => (ClockType) Programs.ChannelWeekPrograms[0].Reserved1[0];
             set
             {
-                Programs.ChannelWeekPrograms[0].Reserved1[0] = (byte) (ushort) value;
+                Programs.ChannelWeekPrograms[0].Reserved1[0] = (byte) value;
                 for (var i = 1; i < Programs.ChannelWeekPrograms[0].Reserved1.Length; i++)
                     Programs.ChannelWeekPrograms[0].Reserved1[i] = 0;
             }

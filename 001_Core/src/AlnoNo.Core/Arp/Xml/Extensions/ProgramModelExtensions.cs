@@ -18,7 +18,7 @@ namespace AlnoNo.Core.Arp.Xml.Extensions
         public static void SetYearlyAndAdjustDates(this ProgramModel programModel, bool isYearly)
         {
             if ((programModel.Period != 0) == isYearly) return;
-            programModel.Period = isYearly ? (byte)1 : (byte)0;
+            programModel.Period = isYearly ? 1 : 0;
 
             if (!isYearly)
             {
