@@ -31,7 +31,7 @@ namespace AlnoNo.Core.Arp
         /// <returns><see cref="ClockSettings"/> of the given <see cref="ClockType"/>.</returns>
         public static ClockSettings GetClockSettings(this ClockType clockType)
         {
-            var clockSettings = new ClockSettings
+            return new ClockSettings
             {
                 CanAstro = CanAstro(clockType),
                 CanLux = CanLux(clockType),
@@ -58,7 +58,6 @@ namespace AlnoNo.Core.Arp
                 MaxWeekProgramCount = GetMaxWeekProgramCount(clockType),
                 MaxCalendarProgramCount = GetMaxCalendarProgramCount(clockType)
             };
-            return clockSettings;
         }
 
         /// <summary>

@@ -170,9 +170,7 @@ namespace AlnoNo.Core.Arp
         /// <returns>Returns the converted integer value as year.</returns>
         public int ConvertBinaryYear(BCDModel bcdModel)
         {
-            var year = ConvertBinary(bcdModel);
-
-            return year + 2000;
+            return ConvertBinary(bcdModel) + 2000;
         }
 
         /// <summary>
@@ -182,8 +180,7 @@ namespace AlnoNo.Core.Arp
         /// <returns>Returns the converted integer value.</returns>
         public int ConvertBinaryWithOffset(BCDOffsetModel bcdModel)
         {
-            var value = bcdModel.Tens * 10 + bcdModel.Ones;
-            return value;
+            return bcdModel.Tens * 10 + bcdModel.Ones;
         }
 
         /// <summary>

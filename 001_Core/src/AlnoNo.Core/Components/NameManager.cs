@@ -63,8 +63,7 @@ namespace AlnoNo.Core.Components
 					int currentSequenceNumber;
 					if (fileName.Length == originalName.Length && !incrementSequence)
 					{
-						string newValue = originalName + extension;
-						return GetUniqueFileName(newValue, fileNames, true);
+						return GetUniqueFileName(originalName + extension, fileNames, true);
 					}
 
 					if (TryParseSequenceNumber(fileName, out currentSequenceNumber))

@@ -445,9 +445,7 @@ namespace AlnoNo.Core.Components
 		{
 			const int scalingFactor = 4;
 			var timeScale = Math.Ceiling(time.TotalHours / scalingFactor) * scalingFactor;
-			var units = day * 24 + timeScale;
-
-			return units;
+			return day * 24 + timeScale;
 		}
 
 		private static double ConvertToDayUnit(TimeSpan time, bool secondsUnit)

@@ -82,8 +82,7 @@ namespace AlnoNo.Core.Arp.Xml
             
             using (var xmlReader = XmlReader.Create(stream, SafeXmlReaderSettings))
             {
-                var alphasoftModel = _xmlSerializer.Deserialize(xmlReader) as DranebexModel;
-                return Patch(alphasoftModel);
+                return Patch(_xmlSerializer.Deserialize(xmlReader) as DranebexModel);
             }
         }
 

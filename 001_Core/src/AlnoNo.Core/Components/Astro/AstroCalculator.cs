@@ -171,32 +171,31 @@ namespace AlnoNo.Core.Components.Astro
                 g1 = Rad2Deg(Math.Acos(g1)) * 4;
                 g = Rad2Deg(Math.Acos(g)) * 4;
                 double h;
-                var doyInt = doy;
-                if (doyInt < 73)
+                if (doy < 73)
                 {
                     h = 0.00583 * doy * doy - 0.52 * doy - 2.5765;
                 }
-                else if (doyInt < 101)
+                else if (doy < 101)
                 {
                     h = 0.2915 * doy - 30.8495;
                 }
-                else if (doyInt < 158)
+                else if (doy < 158)
                 {
                     h = -0.004368 * doy * doy + 1.1783 * doy - 75.845;
                 }
-                else if (doyInt < 180)
+                else if (doy < 180)
                 {
                     h = -0.209 * doy + 34.312;
                 }
-                else if (doyInt < 236)
+                else if (doy < 236)
                 {
                     h = 0.00455 * doy * doy - 1.881 * doy + 187.775;
                 }
-                else if (doyInt < 285)
+                else if (doy < 285)
                 {
                     h = 0.3324 * doy - 81.2064;
                 }
-                else if (doyInt < 350)
+                else if (doy < 350)
                 {
                     h = -0.006521 * doy * doy + 4.0096 * doy - 599.8581;
                 }
