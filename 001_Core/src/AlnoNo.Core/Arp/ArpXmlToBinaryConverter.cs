@@ -45,7 +45,7 @@ namespace AlnoNo.Core.Arp
 
             alphasoftModel.Normalize();
             EEPromModel eepromModel = MarshalHelper.New<EEPromModel>();
-            eepromModel.FormatVersion = 0x4;
+            eepromModel.FormatVersion = (byte)FormatVersion.LexicII;
 
             ConvertFile(ref eepromModel, alphasoftModel.File);
 
@@ -218,13 +218,13 @@ namespace AlnoNo.Core.Arp
             binaryProgramModel.WeekDaysOn.IsSaturday = programModel.SatOn != 0;
             binaryProgramModel.WeekDaysOn.IsSunday = programModel.SunOn != 0;
 
-            if (programModel.AstroOn == 1)
+            if (programModel.AstroOn == (int)Astro.First)
             {
                 binaryProgramModel.HourOn.Byte = BCDModel.AlphaTime;
                 binaryProgramModel.MinuteOn.Byte = BCDModel.AlphaTime;
                 binaryProgramModel.SecondOn.Byte = BCDModel.AlphaTime;
             }
-            else if (programModel.AstroOn == 2)
+            else if (programModel.AstroOn == (int)Astro.Second)
             {
                 binaryProgramModel.HourOn.Byte = BCDModel.LuxAndTime;
                 binaryProgramModel.MinuteOn.Byte = BCDModel.LuxAndTime;
@@ -248,13 +248,13 @@ namespace AlnoNo.Core.Arp
             binaryProgramModel.WeekDaysOff.IsSaturday = programModel.SatOff != 0;
             binaryProgramModel.WeekDaysOff.IsSunday = programModel.SunOff != 0;
 
-            if (programModel.AstroOff == 1)
+            if (programModel.AstroOff == (int)Astro.First)
             {
                 binaryProgramModel.HourOff.Byte = BCDModel.AlphaTime;
                 binaryProgramModel.MinuteOff.Byte = BCDModel.AlphaTime;
                 binaryProgramModel.SecondOff.Byte = BCDModel.AlphaTime;
             }
-            else if (programModel.AstroOff == 2)
+            else if (programModel.AstroOff == (int)Astro.Second)
             {
                 binaryProgramModel.HourOff.Byte = BCDModel.LuxAndTime;
                 binaryProgramModel.MinuteOff.Byte = BCDModel.LuxAndTime;

@@ -16,7 +16,7 @@ namespace AlnoNo.Core.Arp
         public static readonly IList<ClockType> SupportedClockTypes =
             Enum.GetValues(typeof(ClockType))
                 .Cast<ClockType>()
-                .Where(c => c != ClockType.DY64 && c != (ClockType)0x0000)
+                .Where(c => c != ClockType.DY64 && c != ClockType.Unknown)
                 .ToList();
 
         /// <summary>

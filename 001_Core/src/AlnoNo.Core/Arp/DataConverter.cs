@@ -157,10 +157,10 @@ namespace AlnoNo.Core.Arp
         public int ConvertAstro(BCDModel h, BCDModel m, BCDModel s)
         {
             if (h.Byte == BCDModel.AlphaTime && m.Byte == BCDModel.AlphaTime && s.Byte == BCDModel.AlphaTime)
-                return 1;
+                return (int)Astro.First;
             if (h.Byte == BCDModel.LuxAndTime && m.Byte == BCDModel.LuxAndTime && s.Byte == BCDModel.LuxAndTime)
-                return 2;
-            return 0;
+                return (int)Astro.Second;
+            return (int)Astro.None;
         }
 
         /// <summary>

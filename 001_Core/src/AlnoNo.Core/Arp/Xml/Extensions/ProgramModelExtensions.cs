@@ -40,8 +40,8 @@ namespace AlnoNo.Core.Arp.Xml.Extensions
         /// <returns>true if the specified <see cref="ProgramModel"/> is an astro program.</returns>
         public static bool IsAstro(this ProgramModel programModel)
         {
-            if (programModel.AstroOn == 1) return true;
-            if (programModel.AstroOff == 1) return true;
+            if (programModel.AstroOn == (int)Astro.First) return true;
+            if (programModel.AstroOff == (int)Astro.First) return true;
             return false;
         }
 
@@ -141,7 +141,7 @@ namespace AlnoNo.Core.Arp.Xml.Extensions
 
         public static TimeInfo GetOnTime(this ProgramModel programModel, TimeSpan? astro = null)
         {
-            if (programModel.AstroOn == 1) return new TimeInfo(astro ?? new TimeSpan(18, 0, 0), true);
+            if (programModel.AstroOn == (int)Astro.First) return new TimeInfo(astro ?? new TimeSpan(18, 0, 0), true);
             return new TimeInfo(new TimeSpan(
                 Math.Max(Math.Min(programModel.HourOn, 23), 0),
                 Math.Max(Math.Min(programModel.MinuteOn, 59), 0),
@@ -150,7 +150,7 @@ namespace AlnoNo.Core.Arp.Xml.Extensions
 
         public static TimeInfo GetOffTime(this ProgramModel programModel, TimeSpan? astro = null)
         {
-            if (programModel.AstroOff == 1) return new TimeInfo(astro ?? new TimeSpan(6, 0, 0), true);
+            if (programModel.AstroOff == (int)Astro.First) return new TimeInfo(astro ?? new TimeSpan(6, 0, 0), true);
             if (programModel.HourOff > 23) return new TimeInfo(new TimeSpan(1, 0, 0, 0), false);
             return new TimeInfo(new TimeSpan(
                 Math.Max(Math.Min(programModel.HourOff, 23), 0),
