@@ -17,8 +17,8 @@ public class CalendarProgramFragment
     protected override void FillAdapter(ProgramSectionAdapter adapter)
     {
         adapter.Add(Resource.Layout.view_program_start_date);
-        adapter.Add(2131427391);
-        adapter.Add(2131427390);
+        adapter.Add(Resource.Layout.edit_program_switch_movable_section);
+        adapter.Add(Resource.Layout.edit_program_start_section);
         adapter.Add(Resource.Layout.view_program_exception);
 
         base.FillAdapter(adapter);

@@ -30,8 +30,8 @@ public class ProgramDateSectionViewHolder
     {
         _adapter = adapter;
         _isStart = isStart;
-        _dateTextView = view.FindViewById<TextView>(2131230886);
-        _lablTextView = view.FindViewById<TextView>(2131231021);
+        _dateTextView = view.FindViewById<TextView>(Resource.Id.date);
+        _lablTextView = view.FindViewById<TextView>(Resource.Id.label);
     }
 
     public override void DoBind(ObservableObject<Core.Arp.Xml.Models.ProgramModel> item)

@@ -99,25 +99,25 @@ namespace AlnoNo.Droid.Fragments.Program
 
             switch (viewType)
             {
-                case 2131427394:
+                case Resource.Layout.edit_program_week_on_section:
                     return SwitchOn ?? (SwitchOn = new ProgramSwitchDaysSectionViewHolder(_viewService, this, itemView,
                                _viewModel, true));
-                case 2131427393:
+                case Resource.Layout.edit_program_week_off_section:
                     return SwitchOff ?? (SwitchOff = new ProgramSwitchDaysSectionViewHolder(_viewService, this, itemView,
                                _viewModel, false));
-                case 2131427390:
+                case Resource.Layout.edit_program_start_section:
                     return StartDate ?? (StartDate =
                                new ProgramDateSectionViewHolder(_viewService, this, itemView, _viewModel, true));
-                case 2131427386:
+                case Resource.Layout.edit_program_end_section:
                     return EndDate ?? (EndDate =
                                new ProgramDateSectionViewHolder(_viewService, this, itemView, _viewModel, false));
-                case 2131427392:
+                case Resource.Layout.edit_program_switch_yearly_section:
                     return Yearly ?? (Yearly =
                                new ProgramSwitchSectionViewHolder(_viewService, this, itemView, _viewModel, true));
-                case 2131427391:
+                case Resource.Layout.edit_program_switch_movable_section:
                     return Movable ?? (Movable =
                                new ProgramSwitchSectionViewHolder(_viewService, this, itemView, _viewModel, false));
-                case 2131427387:
+                case Resource.Layout.edit_program_exception_type_section:
                     return ExceptionType ?? (ExceptionType =
                                new ProgramExceptionTypeSectionViewHolder(_viewService, this, itemView, _viewModel));
             }

@@ -43,22 +43,22 @@ public class ProgramSwitchDaysSectionViewHolder
         _isSwitchOn = isSwitchOn;
         _adapter = adapter;
 
-        _toggleGroup = view.FindViewById<SingleSelectToggleGroup>(2131231330);
-        _timeToggle = view.FindViewById<MarkerButton>(2131231325);
-        _astroToggle = view.FindViewById<MarkerButton>(2131230824);
-        _lightToggle = view.FindViewById<MarkerButton>(2131231030);
-        _lightTimeToggle = view.FindViewById<MarkerButton>(2131231029);
-        _timeTextView = view.FindViewById<TextView>(2131231324);
+        _toggleGroup = view.FindViewById<SingleSelectToggleGroup>(Resource.Id.toggle_group);
+        _timeToggle = view.FindViewById<MarkerButton>(Resource.Id.time_toggle);
+        _astroToggle = view.FindViewById<MarkerButton>(Resource.Id.astro);
+        _lightToggle = view.FindViewById<MarkerButton>(Resource.Id.light_only);
+        _lightTimeToggle = view.FindViewById<MarkerButton>(Resource.Id.light_and_time);
+        _timeTextView = view.FindViewById<TextView>(Resource.Id.time);
 
         _daysToggles = new List<MarkerButton>
         {
-            view.FindViewById<MarkerButton>(2131231069),
-            view.FindViewById<MarkerButton>(2131231345),
-            view.FindViewById<MarkerButton>(2131231364),
-            view.FindViewById<MarkerButton>(2131231321),
-            view.FindViewById<MarkerButton>(2131230973),
-            view.FindViewById<MarkerButton>(2131231172),
-            view.FindViewById<MarkerButton>(2131231243)
+            view.FindViewById<MarkerButton>(Resource.Id.monday),
+            view.FindViewById<MarkerButton>(Resource.Id.tuesday),
+            view.FindViewById<MarkerButton>(Resource.Id.wednesday),
+            view.FindViewById<MarkerButton>(Resource.Id.thursday),
+            view.FindViewById<MarkerButton>(Resource.Id.friday),
+            view.FindViewById<MarkerButton>(Resource.Id.saturday),
+            view.FindViewById<MarkerButton>(Resource.Id.sunday)
         };
 
         ShowTimePickerCommand = new Command(OnShowTimePicker, CanShowTimePicker);
@@ -329,8 +329,8 @@ public class ProgramSwitchDaysSectionViewHolder
             _adapter.SwitchOff?.CheckAndSetDaysEnabled();
         });
         int titleId = _isSwitchOn
-            ? 2131689791
-            : 2131689790;
+            ? Resource.String.select_switch_on_time
+            : Resource.String.select_switch_off_time;
 
         OnShowTimePicker(titleId, !_isSwitchOn, time);
     }
@@ -458,7 +458,7 @@ public class ProgramSwitchDaysSectionViewHolder
         }
         else
         {
-            _timeTextView.SetBackgroundResource(2131165452);
+            _timeTextView.SetBackgroundResource(Resource.Drawable.time_background);
         }
     }
 
@@ -471,7 +471,7 @@ public class ProgramSwitchDaysSectionViewHolder
             if (astro != 0)
             {
                 isReadOnly = true;
-                return Context.GetFormat(2131689534);
+                return Context.GetFormat(Resource.String.astro);
             }
         }
         else if (ClockSettings.CanLux)
@@ -479,7 +479,7 @@ public class ProgramSwitchDaysSectionViewHolder
             if (astro == 1)
             {
                 isReadOnly = true;
-                return Context.GetFormat(2131689609);
+                return Context.GetFormat(Resource.String.dimmer);
             }
         }
 
@@ -611,17 +611,17 @@ public class ProgramSwitchDaysSectionViewHolder
         if (ClockSettings.CanAstro)
         {
             toastTextKey = _astroToggle == clickedView
-                ? 2131689877
-                : 2131689882;
+                ? Resource.String.switch_astro
+                : Resource.String.switch_time;
         }
         else if (ClockSettings.CanLux)
         {
             toastTextKey =
                 _lightToggle == clickedView
-                    ? 2131689878
+                    ? Resource.String.switch_light
                     : _lightTimeToggle == clickedView
-                        ? 2131689879
-                        : 2131689882;
+                        ? Resource.String.switch_lighttime
+                        : Resource.String.switch_time;
         }
 
         if (toastTextKey > 0)
