@@ -105,7 +105,7 @@ namespace AlnoNo.Droid.Activities
         
         private void NavigateTo(IMenuItem menuItem)
         {
-            SetCurrentNavigationMenutItem(menuItem);
+            SetCurrentNavigationMenuItem(menuItem);
             
             switch (menuItem.ItemId)
             {
@@ -169,12 +169,12 @@ namespace AlnoNo.Droid.Activities
                 if(itemId != 0)
                 {
                     var menuItem = _navigationView.Menu.FindItem(itemId);
-                    SetCurrentNavigationMenutItem(menuItem);
+                    SetCurrentNavigationMenuItem(menuItem);
                 }
             }
         }
 
-        private void SetCurrentNavigationMenutItem(IMenuItem menuItem)
+        private void SetCurrentNavigationMenuItem(IMenuItem menuItem)
         {
             if(menuItem != _currentNavigationItem)
             {

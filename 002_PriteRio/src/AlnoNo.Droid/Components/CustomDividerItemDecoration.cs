@@ -9,7 +9,7 @@ namespace AlnoNo.Droid.Components
 {
     public class CustomDividerItemDecoration : RecyclerView.ItemDecoration
     {
-        private readonly Drawable _devider;
+        private readonly Drawable _divider;
         private int _orientation;
 
         public CustomDividerItemDecoration(Context context) : this(ContextCompat.GetDrawable(context, Resource.Drawable.horizontal_divider))
@@ -18,14 +18,14 @@ namespace AlnoNo.Droid.Components
 
         public CustomDividerItemDecoration(Drawable divider)
         {
-            _devider = divider;
+            _divider = divider;
         }
 
         public bool IncludeLastItem { get; set; }
 
-        public int DeviderHeight => _devider.IntrinsicHeight;
+        public int DividerHeight => _divider.IntrinsicHeight;
 
-        public int DeviderWidth => _devider.IntrinsicWidth;
+        public int DividerWidth => _divider.IntrinsicWidth;
 
         public override void OnDraw(Canvas c, RecyclerView parent, RecyclerView.State state)
         {
@@ -49,11 +49,11 @@ namespace AlnoNo.Droid.Components
 
             if (_orientation == LinearLayoutManager.Horizontal)
             {
-                outRect.Left = _devider.IntrinsicWidth;
+                outRect.Left = _divider.IntrinsicWidth;
             }
             else if (_orientation == LinearLayoutManager.Vertical)
             {
-                outRect.Top = _devider.IntrinsicHeight;
+                outRect.Top = _divider.IntrinsicHeight;
             }
         }
 
@@ -75,10 +75,10 @@ namespace AlnoNo.Droid.Components
                 var parameters = (RecyclerView.LayoutParams)child.LayoutParameters;
 
                 int dividerLeft = child.Right + parameters.RightMargin;
-                int dividerRight = dividerLeft + _devider.IntrinsicWidth;
+                int dividerRight = dividerLeft + _divider.IntrinsicWidth;
 
-                _devider.SetBounds(dividerLeft, dividerTop, dividerRight, dividerBottom);
-                _devider.Draw(canvas);
+                _divider.SetBounds(dividerLeft, dividerTop, dividerRight, dividerBottom);
+                _divider.Draw(canvas);
             }
         }
 
@@ -100,10 +100,10 @@ namespace AlnoNo.Droid.Components
                 var parameters = (RecyclerView.LayoutParams)child.LayoutParameters;
 
                 int dividerTop = child.Bottom + parameters.BottomMargin;
-                int dividerBottom = dividerTop + _devider.IntrinsicHeight;
+                int dividerBottom = dividerTop + _divider.IntrinsicHeight;
 
-                _devider.SetBounds(dividerLeft, dividerTop, dividerRight, dividerBottom);
-                _devider.Draw(canvas);
+                _divider.SetBounds(dividerLeft, dividerTop, dividerRight, dividerBottom);
+                _divider.Draw(canvas);
             }
         }
     }

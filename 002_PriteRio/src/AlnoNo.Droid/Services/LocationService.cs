@@ -60,14 +60,14 @@ namespace AlnoNo.Droid.Services
       // There are two types of locations:
       // - Passive providers are used to listen to location updates without actively requesting them.
       // - Normal providers can be requested explicitly.
-      var highAccurancyProviders = this._locationManager.GetProviders(new Criteria
+      var highAccuracyProviders = this._locationManager.GetProviders(new Criteria
       {
         Accuracy = Accuracy.Fine,
         PowerRequirement = Power.High,
         CostAllowed = true
       }, true);
 
-      var lowAccurancyProviders = this._locationManager.GetProviders(new Criteria
+      var lowAccuracyProviders = this._locationManager.GetProviders(new Criteria
       {
         Accuracy = Accuracy.Coarse,
         PowerRequirement = Power.High,
@@ -75,7 +75,7 @@ namespace AlnoNo.Droid.Services
       }, true);
 
       // Prefer the network provider, then the passive provider, otherwise any available one.
-      var bestProvider = GetBestProvider(highAccurancyProviders.Union(lowAccurancyProviders).ToList());
+      var bestProvider = GetBestProvider(highAccuracyProviders.Union(lowAccuracyProviders).ToList());
       if (bestProvider != null)
       {
         locationListener = new LocationListener(this._locationManager, tcs, registration.Value);

@@ -171,8 +171,8 @@ namespace AlnoNo.Droid.Services
 
       Toast createToast()
       {
-        var formatedMessage = Html.FromHtml($"<font color='white'>{text}</font>", FromHtmlOptions.ModeCompact);
-        return Toast.MakeText(context, formatedMessage, oldToastLength);
+        var formattedMessage = Html.FromHtml($"<font color='white'>{text}</font>", FromHtmlOptions.ModeCompact);
+        return Toast.MakeText(context, formattedMessage, oldToastLength);
       }
 
       Toast toast = (byte)Build.VERSION.SdkInt < 30 ? createStyledToast() : createToast(); 

@@ -46,7 +46,7 @@ namespace AlnoNo.Droid.Widgets
 
         public AColor DisabledColor { get; set; }
 
-        public AColor HightlightColor { get; set; }
+        public AColor HighlightColor { get; set; }
 
         public AColor SeparatorColor { get; set; }
 
@@ -71,7 +71,7 @@ namespace AlnoNo.Droid.Widgets
                 if (typedArray.HasValue(Resource.Styleable.HorizontalRangeLineView_hightlightColor))
                 {
                     var colorRes = typedArray.GetResourceId(Resource.Styleable.HorizontalRangeLineView_hightlightColor, 0);
-                    HightlightColor = new AColor(ContextCompat.GetColor(context, colorRes));
+                    HighlightColor = new AColor(ContextCompat.GetColor(context, colorRes));
                 }
 
                 if (typedArray.HasValue(Resource.Styleable.HorizontalRangeLineView_hasSeparators))
@@ -115,7 +115,7 @@ namespace AlnoNo.Droid.Widgets
                             DrawFilledRect(canvas, paint, lastEndPosition, startPosition, y, height, DisabledColor);
                         if (startPosition < endPosition)
                             DrawFilledRect(canvas, paint, startPosition, endPosition, y, height,
-                                HightlightColor);
+                                HighlightColor);
                         lastEndPosition = System.Math.Max(startPosition, endPosition);
                     }
                 }

@@ -103,7 +103,7 @@ namespace AlnoNo.Droid.Fragments.Devices
 
         private void OnScanningDevices(bool isScanning)
         {
-            ScannStatusChanged(isScanning);
+            ScanStatusChanged(isScanning);
             if (!isScanning)
             {
                 _swipeRefreshLayout.Refreshing = false;
@@ -111,7 +111,7 @@ namespace AlnoNo.Droid.Fragments.Devices
             }
         }
 
-        protected virtual void ScannStatusChanged(bool isScanning)
+        protected virtual void ScanStatusChanged(bool isScanning)
         {
         }
 

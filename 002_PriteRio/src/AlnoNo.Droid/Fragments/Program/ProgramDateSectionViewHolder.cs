@@ -18,7 +18,7 @@ public class ProgramDateSectionViewHolder
     private readonly bool _isStart;
 
     private readonly TextView _dateTextView;
-    private readonly TextView _lablTextView;
+    private readonly TextView _labelTextView;
 
     public ProgramDateSectionViewHolder(
         IViewService viewService,
@@ -31,7 +31,7 @@ public class ProgramDateSectionViewHolder
         _adapter = adapter;
         _isStart = isStart;
         _dateTextView = view.FindViewById<TextView>(Resource.Id.date);
-        _lablTextView = view.FindViewById<TextView>(Resource.Id.label);
+        _labelTextView = view.FindViewById<TextView>(Resource.Id.label);
     }
 
     public override void DoBind(ObservableObject<Core.Arp.Xml.Models.ProgramModel> item)
@@ -84,7 +84,7 @@ public class ProgramDateSectionViewHolder
                 _dateTextView.Text = FormatDate(d);
             });
 
-        OnShowDatePicker(_lablTextView.Text, date);
+        OnShowDatePicker(_labelTextView.Text, date);
     }
 
     private async void OnShowDatePicker(string title, ObservableObject<DateTime> date)

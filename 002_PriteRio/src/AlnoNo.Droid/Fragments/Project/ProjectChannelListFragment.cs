@@ -137,12 +137,12 @@ namespace AlnoNo.Droid.Fragments.Project
             _itemTouchHelper = new ItemTouchHelper(new UpDownMoveItemCallback(_adapter));
             _itemTouchHelper.AttachToRecyclerView(_recyclerView);
 
-            var deviderDecoration = new CustomDividerItemDecoration(Context);
-            deviderDecoration.IncludeLastItem = true;
+            var dividerDecoration = new CustomDividerItemDecoration(Context);
+            dividerDecoration.IncludeLastItem = true;
 
-            _recyclerView.AddItemDecoration(deviderDecoration);
-            _recyclerView.AddItemDecoration(new StickyHeaderDecoration(_adapter, deviderDecoration
-                .DeviderHeight));
+            _recyclerView.AddItemDecoration(dividerDecoration);
+            _recyclerView.AddItemDecoration(new StickyHeaderDecoration(_adapter, dividerDecoration
+                .DividerHeight));
             _recyclerView.SetLayoutManager(new LinearLayoutManager(Context));
             _recyclerView.SetAdapter(_adapter);
 

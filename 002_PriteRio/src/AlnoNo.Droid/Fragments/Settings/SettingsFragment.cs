@@ -140,7 +140,7 @@ namespace AlnoNo.Droid.Fragments.Settings
                 {
                     if (initial)
                     {
-                        this._recyclerView.AddItemDecoration(new StickyHeaderDecoration(this._adapter, itemDecoration.DeviderHeight));
+                        this._recyclerView.AddItemDecoration(new StickyHeaderDecoration(this._adapter, itemDecoration.DividerHeight));
                     }
 
                     configuration = settingsHeaders;
@@ -174,7 +174,7 @@ namespace AlnoNo.Droid.Fragments.Settings
                 {
                     if (initial)
                     {
-                        this._recyclerView.AddItemDecoration(new StickyHeaderDecoration(this._adapter, itemDecoration.DeviderHeight));
+                        this._recyclerView.AddItemDecoration(new StickyHeaderDecoration(this._adapter, itemDecoration.DividerHeight));
                     }
 
                     configuration = settingsHeaders;
