@@ -58,7 +58,7 @@ namespace AlnoNo.Droid.Components
 
         public override void OnReceive(Context context, Intent intent)
         {
-            Bond bonded = (Bond)intent.GetIntExtra(BluetoothDevice.ExtraBondState, -1);
+            Bond bondState = (Bond)intent.GetIntExtra(BluetoothDevice.ExtraBondState, -1);
 
             // コンパチブル デバイスの名前
             string deviceName = TargetDevice?.Name;
@@ -68,7 +68,7 @@ namespace AlnoNo.Droid.Components
                 return;
             }
 
-            switch (bonded)
+            switch (bondState)
             {
                 case Bond.Bonding: // お知らせのみ
                     _logger.Info("{0} State: {1}", deviceName, NativeTargetDevice?.BondState);
@@ -79,7 +79,7 @@ namespace AlnoNo.Droid.Components
                     _logger.Info("{0} State: {1}", deviceName, NativeTargetDevice?.BondState);
                     if (TargetDevice != null)
                     {
-                        _fragment.OnBound(TargetDevice);
+                        _fragment.OnBonded(TargetDevice);
                         TargetDevice = null;
                     }
                     break;
@@ -88,7 +88,7 @@ namespace AlnoNo.Droid.Components
                 default:
                     UnbondReason reason = (UnbondReason)intent.GetIntExtra(BluetoothDevice.ExtraReason, -1);
                     _logger.Error("{0} Bonding Error: {1}, State: {2}", deviceName, reason, NativeTargetDevice?.BondState);
-                    _fragment.OnBoundFailed(TargetDevice, reason);
+                    _fragment.OnBondFailed(TargetDevice, reason);
                     App.ObjectProvider.ViewService.Value.ToastFromText(ToastPosition.Bottom, ToastDuration.Short, _fragment.GetFormat(Resource.String.bluetooth_scan_error_bonding), reason.ToString());
                     break;
             }

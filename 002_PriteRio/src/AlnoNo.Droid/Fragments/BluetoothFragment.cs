@@ -14,8 +14,8 @@ namespace AlnoNo.Droid.Fragments
         {
         }
 
-        public abstract void OnBound(BleDevice device);
+        public abstract void OnBonded(BleDevice device);
 
-        public abstract void OnBoundFailed(BleDevice device, UnbondReason reason);
+        public abstract void OnBondFailed(BleDevice device, UnbondReason reason);
     }
 }

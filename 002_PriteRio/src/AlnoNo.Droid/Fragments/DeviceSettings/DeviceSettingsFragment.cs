@@ -14,20 +14,20 @@ namespace AlnoNo.Droid.Fragments.DeviceSettings
 	{
 		private readonly ChainValidator _chainValidator;
 
-		public DeviceSettingsFragment(DeviceSettingsViewModel viewModel, BindingManager bindingManager, ChainValidator _chainValidator)
+		public DeviceSettingsFragment(DeviceSettingsViewModel viewModel, BindingManager bindingManager, ChainValidator chainValidator)
 			: base(viewModel, bindingManager)
 		{
-			this._chainValidator = _chainValidator;
+			this._chainValidator = chainValidator;
 		}
 
 		public override string Title => Activity.GetFormat(Resource.String.str_connect);
 
-		public override void OnBound(BleDevice device)
+		public override void OnBonded(BleDevice device)
 		{
 			Connect(device);
 		}
 
-		public override void OnBoundFailed(BleDevice device, UnbondReason reason)
+		public override void OnBondFailed(BleDevice device, UnbondReason reason)
 		{
 		}
 

@@ -65,10 +65,10 @@ public class ProgramDateSectionViewHolder
     private void OnShowDatePicker()
     {
         Core.Arp.Xml.Models.ProgramModel program = BoundItem.Value;
-        DateTime obj = _isStart ? program.GetStartDate() : program.GetEndDate();
+        DateTime currentDate = _isStart ? program.GetStartDate() : program.GetEndDate();
 
         ObservableObject<DateTime> date = new(
-            obj,
+            currentDate,
             d =>
             {
                 if (_isStart)
@@ -89,11 +89,11 @@ public class ProgramDateSectionViewHolder
 
     private async void OnShowDatePicker(string title, ObservableObject<DateTime> date)
     {
-        bool v = BoundItem.Value.Period != 0 && BoundItem.Value.FloatingHoliday == 0;
+        bool hideYear = BoundItem.Value.Period != 0 && BoundItem.Value.FloatingHoliday == 0;
         DateTime? result = await ViewService.PickDateAsync(
             new DatePickerViewModel
             {
-                HideYear = v, Title = title, InitialDate = date.Value,
+                HideYear = hideYear, Title = title, InitialDate = date.Value,
                 MinDate = new DateTime(2011, 1, 1), MaxDate = new DateTime(2099, 12, 31)
             });
         if (result.HasValue)

@@ -156,12 +156,12 @@ public class ProgramSwitchDaysSectionViewHolder
             if (_adapter.SwitchOn.AstroToggleChecked
                 || _adapter.SwitchOff.AstroToggleChecked)
             {
-                int c = program.GetOnTime() > program.GetOffTime() ? 1 : 0;
+                int dayOffset = program.GetOnTime() > program.GetOffTime() ? 1 : 0;
 
                 for (int i = 0; i < _daysToggles.Count; i++)
                 {
                     _daysToggles[i].Enabled = false;
-                    _daysToggles[(i + c) % _daysToggles.Count]
+                    _daysToggles[(i + dayOffset) % _daysToggles.Count]
                         .SetChecked(_adapter.SwitchOn.IsDayToggleChecked(i), true);
                 }
             }
@@ -178,12 +178,12 @@ public class ProgramSwitchDaysSectionViewHolder
             if (_adapter.SwitchOn.LightToggleChecked
                 || _adapter.SwitchOff.LightToggleChecked)
             {
-                int c = program.GetOnTime() > program.GetOffTime() ? 1 : 0;
+                int dayOffset = program.GetOnTime() > program.GetOffTime() ? 1 : 0;
 
                 for (int i = 0; i < _daysToggles.Count; i++)
                 {
                     _daysToggles[i].Enabled = false;
-                    _daysToggles[(i + c) % _daysToggles.Count]
+                    _daysToggles[(i + dayOffset) % _daysToggles.Count]
                         .SetChecked(_adapter.SwitchOn.IsDayToggleChecked(i), true);
                 }
             }
@@ -310,9 +310,9 @@ public class ProgramSwitchDaysSectionViewHolder
     private void OnShowTimePicker()
     {
         Core.Arp.Xml.Models.ProgramModel program = BoundItem.Value;
-        Core.Components.TimeInfo tim = _isSwitchOn ? program.GetOnTime() : program.GetOffTime();
+        Core.Components.TimeInfo timeInfo = _isSwitchOn ? program.GetOnTime() : program.GetOffTime();
 
-        ObservableObject<TimeSpan> time = new((TimeSpan)tim, t =>
+        ObservableObject<TimeSpan> time = new((TimeSpan)timeInfo, t =>
         {
             if (_isSwitchOn)
             {
@@ -581,12 +581,12 @@ public class ProgramSwitchDaysSectionViewHolder
             if (_adapter.SwitchOn.AstroToggleChecked
                 || _adapter.SwitchOff.AstroToggleChecked)
             {
-                int c = program.GetOnTime()
+                int dayOffset = program.GetOnTime()
                         > program.GetOffTime()
                         ? 1
                         : 0;
 
-                _daysToggles[(day + c) % _daysToggles.Count].Checked = isChecked;
+                _daysToggles[(day + dayOffset) % _daysToggles.Count].Checked = isChecked;
             }
         }
         else if (ClockSettings.CanLux)
@@ -594,12 +594,12 @@ public class ProgramSwitchDaysSectionViewHolder
             if (_adapter.SwitchOn.LightToggleChecked
                 || _adapter.SwitchOff.LightToggleChecked)
             {
-                int c = program.GetOnTime()
+                int dayOffset = program.GetOnTime()
                         > program.GetOffTime()
                         ? 1
                         : 0;
 
-                _daysToggles[(day + c) % _daysToggles.Count].Checked = isChecked;
+                _daysToggles[(day + dayOffset) % _daysToggles.Count].Checked = isChecked;
             }
         }
     }

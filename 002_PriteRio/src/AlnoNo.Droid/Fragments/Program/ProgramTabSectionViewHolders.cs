@@ -143,16 +143,16 @@ namespace AlnoNo.Droid.Fragments.Program
             }));
         }
 
-        private void HandleSwitchToggleClicked(MarkerButton obj)
+        private void HandleSwitchToggleClicked(MarkerButton clickedView)
         {
-            if (!obj.Checked)
+            if (!clickedView.Checked)
             {
                 return;
             }
 
-            int resourceId = obj == _individual
+            int resourceId = clickedView == _individual
                 ? Resource.String.common_toast_device_setting_enabled
-                : obj == _progOn
+                : clickedView == _progOn
                     ? Resource.String.common_toast_program_on_enabled
                     : Resource.String.common_toast_program_off_enabled;
 

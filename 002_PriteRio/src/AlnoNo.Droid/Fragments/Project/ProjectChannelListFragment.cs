@@ -203,7 +203,7 @@ namespace AlnoNo.Droid.Fragments.Project
                     _multiSelectableBindings.Add(_bindingManager
                         .AddBinding(_multiSelectableActionMode, (t, x) => t.Title = x,
                             ViewModel.ChannelsSelectedPrograms[_channelIdx],
-                            ConvertSelectedProjectsCountToTitleText).Execute());
+                            ConvertSelectedProgramsCountToTitleText).Execute());
                 }
             }
             else if (_multiSelectableActionMode != null)
@@ -219,7 +219,7 @@ namespace AlnoNo.Droid.Fragments.Project
             ViewModel.IsMultiSelectableModes[_channelIdx].Value = isMultiSelectableMode;
         }
 
-        private string ConvertSelectedProjectsCountToTitleText(ObservableCollection<ProgramItem> collection)
+        private string ConvertSelectedProgramsCountToTitleText(ObservableCollection<ProgramItem> collection)
         {
             string content = Context.GetFormat(Resource.String.common_selected_items_count, collection?.Count ?? 0);
             return content;
@@ -310,10 +310,10 @@ namespace AlnoNo.Droid.Fragments.Project
             {
                 var viewGroup = _fabChildren[i];
                 viewGroup.FirstChild().Animate().Alpha(0f);
-                var a = viewGroup.Animate().TranslationY(0f);
+                var animator = viewGroup.Animate().TranslationY(0f);
                 if (i == _fabChildren.Count - 1)
                 {
-                    a.SetListener(this);
+                    animator.SetListener(this);
                 }
             }
         }

@@ -268,11 +268,11 @@ namespace AlnoNo.Droid.Fragments.Settings
 
             if (e.IsChangeable(this.ViewModel.Settings.IsExpertMode))
             {
-                if (sender is SettingViewHolder viewModel)
+                if (sender is SettingViewHolder viewHolder)
                 {
-                    if (viewModel.CanHandleSelection)
+                    if (viewHolder.CanHandleSelection)
                     {
-                        viewModel.HandleSelection();
+                        viewHolder.HandleSelection();
                     }
                     else
                     {

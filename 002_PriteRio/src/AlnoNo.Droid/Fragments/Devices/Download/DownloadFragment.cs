@@ -26,12 +26,12 @@ namespace AlnoNo.Droid.Fragments.Devices.Download
             this.Download(deviceItem.BleDevice);
         }
 
-        public override void OnBound(BleDevice device)
+        public override void OnBonded(BleDevice device)
         {
             this.Download(device);
         }
 
-        public override void OnBoundFailed(BleDevice device, UnbondReason reason)
+        public override void OnBondFailed(BleDevice device, UnbondReason reason)
         {
         }
 

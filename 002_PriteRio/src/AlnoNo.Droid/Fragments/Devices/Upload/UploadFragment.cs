@@ -32,12 +32,12 @@ namespace AlnoNo.Droid.Fragments.Devices.Upload
             this.Upload(deviceItem.BleDevice);
         }
 
-        public override void OnBound(BleDevice device)
+        public override void OnBonded(BleDevice device)
         {
             this.Upload(device);
         }
 
-        public override void OnBoundFailed(BleDevice device, UnbondReason reason)
+        public override void OnBondFailed(BleDevice device, UnbondReason reason)
         {
         }
 
