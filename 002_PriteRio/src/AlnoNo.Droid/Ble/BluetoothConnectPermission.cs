@@ -15,7 +15,7 @@ namespace AlnoNo.Droid.Ble
         {
             get
             {
-                if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.S)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.S)
                 {
                     return  new List<(string androidPermission, bool isRuntime)>
                     {
@@ -49,7 +49,7 @@ namespace AlnoNo.Droid.Ble
                 return Task.FromResult(PermissionStatus.Restricted);
             }
 
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.S)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.S)
             {
                 if(DoCheck(Manifest.Permission.Bluetooth) != PermissionStatus.Granted)
                 {
@@ -85,7 +85,7 @@ namespace AlnoNo.Droid.Ble
 
             var next = new PermissionResult(new string[0], new Android.Content.PM.Permission[0]);
 
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.S)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.S)
             {
                 next = await DoRequest(new string[] { Manifest.Permission.AccessFineLocation,Manifest.Permission.AccessCoarseLocation, Manifest.Permission.Bluetooth, Manifest.Permission.BluetoothAdmin });
             }

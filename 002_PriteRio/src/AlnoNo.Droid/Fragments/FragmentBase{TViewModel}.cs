@@ -86,7 +86,7 @@ namespace AlnoNo.Droid.Fragments
 
         protected virtual void HideKeyboard()
         {
-            View view = ((Activity) Activity).CurrentFocus;
+            View view = Activity.CurrentFocus;
             if (view != null)
             {
                 var imm = (InputMethodManager) Context.GetSystemService(Context.InputMethodService);

@@ -17,7 +17,7 @@ namespace AlnoNo.Droid.Widgets
     {
         public static void FixVisibilityBug(this ANumberPicker numberPicker)
         {
-            var firstChild = ((AViewGroup)numberPicker).GetChildAt(0);
+            var firstChild = numberPicker.GetChildAt(0);
             if (firstChild != null)
                 firstChild.Visibility = AViewStates.Invisible;
         }

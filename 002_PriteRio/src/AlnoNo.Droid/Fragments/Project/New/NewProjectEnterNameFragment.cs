@@ -3,8 +3,6 @@ using AlnoNo.Droid.Bindings;
 using AlnoNo.Droid.Fragments.Project.EnterName;
 using AlnoNo.ViewModels.Projects;
 
-using AContext  = Android.Content.Context;
-
 using CrossCurrentActivity = Plugin.CurrentActivity.CrossCurrentActivity;
 
 namespace AlnoNo.Droid.Fragments.Project.New
@@ -16,8 +14,8 @@ namespace AlnoNo.Droid.Fragments.Project.New
         {
         }
 
-        public override string Title => ((AContext)CrossCurrentActivity.Current.Activity).GetFormat(Resource.String.ProjectNew);
-        public override string SubTitle => ((AContext)CrossCurrentActivity.Current.Activity).GetFormat(Resource.String.ProjectEnterNameSubtitle);
+        public override string Title => CrossCurrentActivity.Current.Activity.GetFormat(Resource.String.ProjectNew);
+        public override string SubTitle => CrossCurrentActivity.Current.Activity.GetFormat(Resource.String.ProjectEnterNameSubtitle);
 
         protected override string GetInitialProjectName() => !string.IsNullOrEmpty(ViewModel.ProjectName) ? ViewModel.ProjectName : ViewModel.GetNewProjectName(this.GetFormat(Resource.String.ProjectNew));
     }
