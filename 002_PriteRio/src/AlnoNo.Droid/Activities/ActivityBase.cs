@@ -101,8 +101,7 @@ namespace AlnoNo.Droid.Activities
                 return false;
             }
 
-             var handled = fragmentBase.OnBackPressed();
-             return handled;            
+            return fragmentBase.OnBackPressed();
         }
         
         protected virtual bool OnSpecialBackPressed()

@@ -126,8 +126,7 @@ namespace AlnoNo.Droid.Components
         {
             int layoutId = OnGetViewId(viewType);
             var view = LayoutInflater.From(parent.Context).Inflate(layoutId, parent, false);
-            var viewHolder = CreateNewViewHolder(view, viewType);
-            return viewHolder;
+            return CreateNewViewHolder(view, viewType);
         }
 
         public TItem GetItem(int position) => _items.ElementAt(position);

@@ -32,8 +32,7 @@ namespace AlnoNo.Droid.Database
 		/// <returns>full path and file name</returns>
 		public string GetDatabaseFullPath(string databaseFilename)
 		{
-			string path = Path.Combine(Location, databaseFilename);
-			return path;
+			return Path.Combine(Location, databaseFilename);
 		}
 	}
 }

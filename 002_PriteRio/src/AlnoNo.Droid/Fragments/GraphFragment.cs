@@ -141,9 +141,7 @@ namespace AlnoNo.Droid.Fragments
             SetOnDuration(onDuration);
             SetSwitchingCycles(switchingCyclesCount);
 
-            var data = new BarData(barDataSets);
-
-            _barChart.Data = data;
+            _barChart.Data = new BarData(barDataSets);
             
             _barChart.Invalidate();
         }

@@ -89,8 +89,7 @@ namespace AlnoNo.Droid.Services
         private static Android.Net.Uri CreateFileUri(string localFilePath)
         {
             Java.IO.File filePath = new Java.IO.File(localFilePath);
-            Android.Net.Uri fileUri = FileProvider.GetUriForFile(CrossCurrentActivity.Current.Activity, "com.calberix.timeswitch.FileProvider", filePath);
-            return fileUri;
+            return FileProvider.GetUriForFile(CrossCurrentActivity.Current.Activity, "com.calberix.timeswitch.FileProvider", filePath);
         }
 
 

@@ -50,8 +50,7 @@ namespace AlnoNo.Droid.Services
             if (_constants.TryGetValue(key, out FieldInfo info))
             {
                 // GetValue on the FieldInfo for the literals constant
-                var ret = CrossCurrentActivity.Current.Activity.GetFormat((int)info.GetValue(null), args);
-                return ret;
+                return CrossCurrentActivity.Current.Activity.GetFormat((int)info.GetValue(null), args);
             }
 
             return string.Empty;

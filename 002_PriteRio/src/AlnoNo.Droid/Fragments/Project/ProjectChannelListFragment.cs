@@ -221,8 +221,7 @@ namespace AlnoNo.Droid.Fragments.Project
 
         private string ConvertSelectedProgramsCountToTitleText(ObservableCollection<ProgramItem> collection)
         {
-            string content = Context.GetFormat(Resource.String.common_selected_items_count, collection?.Count ?? 0);
-            return content;
+            return Context.GetFormat(Resource.String.common_selected_items_count, collection?.Count ?? 0);
         }
 
         private void OnDeleteMultiple()

@@ -271,8 +271,7 @@ namespace AlnoNo.Droid.Fragments.Projects
 
 		private string ConvertSelectedProjectsCountToTitleText(System.Collections.ObjectModel.ObservableCollection<ProjectEntity> collection)
 		{
-			var result = Context.GetFormat(Resource.String.str_offline_mode_selected_count, collection != null ? collection.Count : 0);
-			return result;
+			return Context.GetFormat(Resource.String.str_offline_mode_selected_count, collection != null ? collection.Count : 0);
 		}
 
 		bool SearchView.IOnCloseListener.OnClose()
