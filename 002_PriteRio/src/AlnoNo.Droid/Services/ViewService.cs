@@ -175,7 +175,7 @@ namespace AlnoNo.Droid.Services
         return Toast.MakeText(context, formattedMessage, oldToastLength);
       }
 
-      Toast toast = (byte)Build.VERSION.SdkInt < 30 ? createStyledToast() : createToast(); 
+      Toast toast = Build.VERSION.SdkInt < BuildVersionCodes.R ? createStyledToast() : createToast(); 
       if (position == ToastPosition.Bottom)
       {
         // ReSharper disable once PossibleLossOfFraction

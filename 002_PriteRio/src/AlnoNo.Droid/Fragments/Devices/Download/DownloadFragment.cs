@@ -50,7 +50,7 @@ namespace AlnoNo.Droid.Fragments.Devices.Download
             if (result == null)
                 return;
 
-            var isSam = bleDevice.ServiceConfiguration.Id == 10000;
+            var isSam = bleDevice.ServiceConfiguration.Id == (int)AmberDeviceType.BluetoothAdapter;
             ViewModel.OnDownloadFinished(result.Item1, result.Item2, isSam);
         }
 
