@@ -20,7 +20,7 @@ namespace AlnoNo.Services
 
         Task<string> PickTextAsync(InputViewModel inputViewModel);
 
-        void ToastFromResourse(ToastPosition position, ToastDuration duration, string resId, params object[] args);
+        void ToastFromResource(ToastPosition position, ToastDuration duration, string resId, params object[] args);
 
         void ToastFromText(ToastPosition position, ToastDuration duration, string fmt, params object[] args);
     }

@@ -55,7 +55,7 @@ namespace AlnoNo.Services
         protected abstract void ShowToast(ToastPosition position, ToastDuration duration, string text);
 
         /// <inheritdoc />
-        public void ToastFromResourse(ToastPosition position, ToastDuration duration, string resId, params object[] args)
+        public void ToastFromResource(ToastPosition position, ToastDuration duration, string resId, params object[] args)
         {
             var text = _i18NService.GetFormat(resId, args);
             ShowToast(position, duration, StretchTextIfNeeded(text));

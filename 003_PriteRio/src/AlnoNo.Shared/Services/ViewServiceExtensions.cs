@@ -7,9 +7,9 @@ namespace AlnoNo.Services
     /// </summary>
     public static class ViewServiceExtensions
     {
-        public static void ToastFromResourse(this IViewService viewService, string resId, params object[] args)
+        public static void ToastFromResource(this IViewService viewService, string resId, params object[] args)
         {
-            viewService.ToastFromResourse(ToastPosition.Bottom, ToastDuration.Short, resId, args);
+            viewService.ToastFromResource(ToastPosition.Bottom, ToastDuration.Short, resId, args);
         }
 
         public static void ToastFromText(this IViewService viewService, string text)

@@ -222,7 +222,7 @@ namespace AlnoNo.Components.Settings
                     {
                         pulse.Value = timePeriod.Subtract(TimeSpan.FromSeconds(1));
 
-                        _viewService.ToastFromResourse("message_pulseChangedToRangeMinusOneSecond", SettingsBuilder.FormatTimeSpan(pulse.Value, true));
+                        _viewService.ToastFromResource("message_pulseChangedToRangeMinusOneSecond", SettingsBuilder.FormatTimeSpan(pulse.Value, true));
                     }
                 };
                 vm.AdjustValues = v =>
@@ -238,7 +238,7 @@ namespace AlnoNo.Components.Settings
                     
                     if (timePeriod < SettingsBuilder.MinCyclicPeriod)
                     {
-                        _viewService.ToastFromResourse("message_periodMinimum");
+                        _viewService.ToastFromResource("message_periodMinimum");
 
                         return new List<object>
                         {
@@ -275,7 +275,7 @@ namespace AlnoNo.Components.Settings
                     var timePulse = new TimeSpan((int)v[0], (int)v[1], (int)v[2]);
                     if (timePulse < SettingsBuilder.MinCyclicPulse)
                     {
-                        _viewService.ToastFromResourse("message_pulseTimeRange",
+                        _viewService.ToastFromResource("message_pulseTimeRange",
                             SettingsBuilder.FormatTimeSpan(SettingsBuilder.MinCyclicPulse, true), 
                             SettingsBuilder.FormatTimeSpan(period.Subtract(TimeSpan.FromSeconds(1)), true));
 
@@ -296,7 +296,7 @@ namespace AlnoNo.Components.Settings
                         }
                         else
                         {
-                            _viewService.ToastFromResourse("message_pulseTimeRange",
+                            _viewService.ToastFromResource("message_pulseTimeRange",
                                 SettingsBuilder.FormatTimeSpan(SettingsBuilder.MinCyclicPulse, true), 
                                 SettingsBuilder.FormatTimeSpan(timePulse, true));
                         }
@@ -410,7 +410,7 @@ namespace AlnoNo.Components.Settings
                     var threshold = (double)v[0];
                     if (threshold > 400)
                     {
-                        _viewService.ToastFromResourse("message_exactswitchingtimers");
+                        _viewService.ToastFromResource("message_exactswitchingtimers");
                     }
 
                     if (isSwitchOn)
@@ -418,7 +418,7 @@ namespace AlnoNo.Components.Settings
                         var switchOff = thresholdEntry.Value.SwitchOff.Value;
                         if (threshold > switchOff)
                         {
-                            _viewService.ToastFromResourse("message_switchoffmustbegreater");
+                            _viewService.ToastFromResource("message_switchoffmustbegreater");
                             return new List<object>{switchOff};
                         }
                     }
@@ -427,7 +427,7 @@ namespace AlnoNo.Components.Settings
                         var switchOn = thresholdEntry.Value.SwitchOn.Value;
                         if (threshold < switchOn)
                         {
-                            _viewService.ToastFromResourse("message_switchoffmustbegreater");
+                            _viewService.ToastFromResource("message_switchoffmustbegreater");
                             return new List<object> { switchOn };
                         }
                     }

@@ -473,19 +473,19 @@ namespace AlnoNo.ViewModels.Projects
             {
                 case ProgramValidator.ValidationResult.Ok: break;
                 case ProgramValidator.ValidationResult.NoOnDays:
-                    _viewService.ToastFromResourse("message_noOnDayDefined");
+                    _viewService.ToastFromResource("message_noOnDayDefined");
                     return;
                 case ProgramValidator.ValidationResult.OnOffDaysMismatch:
-                    _viewService.ToastFromResourse("message_differentNumberOfOnAndOffDays");
+                    _viewService.ToastFromResource("message_differentNumberOfOnAndOffDays");
                     return;
                 case ProgramValidator.ValidationResult.OnOffTimeIdentical:
-                    _viewService.ToastFromResourse("message_onAndOffTimesAreTheSame");
+                    _viewService.ToastFromResource("message_onAndOffTimesAreTheSame");
                     return;
                 case ProgramValidator.ValidationResult.SwitchTypeMismatch:
-                    _viewService.ToastFromResourse("message_invalidCombinationOfSwitchingTypes");
+                    _viewService.ToastFromResource("message_invalidCombinationOfSwitchingTypes");
                     return;
                 case ProgramValidator.ValidationResult.StartDateIsAfterEndDate:
-                    _viewService.ToastFromResourse("message_startDateIsAfterEndDate");
+                    _viewService.ToastFromResource("message_startDateIsAfterEndDate");
                     return;
                 default: return;
             }
@@ -535,7 +535,7 @@ namespace AlnoNo.ViewModels.Projects
             GetAssociatedChannelProgramms(programType, channelIndex, out var _, out var header);
             if (header.ProgramCount >= header.MaxProgramCount)
             {
-                _viewService.ToastFromResourse("programs_full");
+                _viewService.ToastFromResource("programs_full");
                 return;
             }
 
@@ -592,11 +592,11 @@ namespace AlnoNo.ViewModels.Projects
 
             if (count == 1)
             {
-                _viewService.ToastFromResourse("programs_copy_single");
+                _viewService.ToastFromResource("programs_copy_single");
             }
             else
             {
-                _viewService.ToastFromResourse("programs_copy_multiple", count);
+                _viewService.ToastFromResource("programs_copy_multiple", count);
             }
         }
 
