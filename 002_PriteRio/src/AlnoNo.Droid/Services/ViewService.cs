@@ -37,7 +37,7 @@ namespace AlnoNo.Droid.Services
         NegativeButtonCommand = messageViewModel.NegativeButtonCommand,
         PositiveButtonText = messageViewModel.PositiveButtonText,
         PositiveButtonCommand = messageViewModel.PositiveButtonCommand,
-        CommandParameter = messageViewModel.CommandParamater
+        CommandParameter = messageViewModel.CommandParameter
       };
 
       if (messageViewModel.IsCancelable.HasValue)
@@ -67,7 +67,7 @@ namespace AlnoNo.Droid.Services
         NegativeButtonCommand = questionViewModel.NegativeButtonCommand,
         PositiveButtonText = questionViewModel.PositiveButtonText,
         PositiveButtonCommand = questionViewModel.PositiveButtonCommand,
-        CommandParameter = questionViewModel.CommandParamater,
+        CommandParameter = questionViewModel.CommandParameter,
         IsAskAgain = questionViewModel.IsAskAgain,
         AskAgain = questionViewModel.AskAgain
       };
@@ -106,7 +106,7 @@ namespace AlnoNo.Droid.Services
         NegativeButtonCommand = inputViewModel.NegativeButtonCommand,
         PositiveButtonText = inputViewModel.PositiveButtonText,
         PositiveButtonCommand = null,
-        CommandParameter = inputViewModel.CommandParamater
+        CommandParameter = inputViewModel.CommandParameter
       };
 
       messageDialog.PositiveButtonCommand = new ViewModels.Command(

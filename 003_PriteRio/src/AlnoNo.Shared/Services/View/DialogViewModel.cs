@@ -30,9 +30,9 @@ namespace AlnoNo.Services.View
         public ICommand NegativeButtonCommand { get; set; }
 
         /// <summary>
-        /// An optional paramater that will be given to the command when executed.
+        /// An optional parameter that will be given to the command when executed.
         /// </summary>
-        public object CommandParamater { get; set; }
+        public object CommandParameter { get; set; }
 
         /// <summary>
         /// True if the dialog isn't forced and if it could be canceled.
