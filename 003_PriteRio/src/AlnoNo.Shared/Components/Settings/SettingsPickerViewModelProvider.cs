@@ -95,12 +95,12 @@ namespace AlnoNo.Components.Settings
                 else
                 {
                     vm.ApplyValues = v => latitudeData.Value = new Latitude((int)v[1], 0, 0, (string)v[0] == south);
-                    vm.ExportModeMessage = GetExportModeMessage(@"settingMinutes");
+                    vm.ExpertModeMessage = GetExpertModeMessage(@"settingMinutes");
                 }
             }
         }
 
-        private void GetLongitude(ValuePickerViewModel vm, ISettingData settingData, bool isExportMode)
+        private void GetLongitude(ValuePickerViewModel vm, ISettingData settingData, bool isExpertMode)
         {
             if (settingData is SettingData<Longitude> longitudeData)
             {
@@ -112,7 +112,7 @@ namespace AlnoNo.Components.Settings
                 vm.Add(_i18n.Get("settingEastWest"), new List<string> { east, west },
                     longitude.EastWest ? west : east);
                 vm.Add(_i18n.Get("settingDegress"), Enumerable.Range(0, 181).ToList(), longitude.Degrees);
-                if (isExportMode)
+                if (isExpertMode)
                 {
                     vm.Add(_i18n.Get("settingMinutes"), Enumerable.Range(0, 60).ToList(), longitude.Minutes);
                     vm.ApplyValues = v => longitudeData.Value = new Longitude((int)v[1], (int)v[2], 0, (string)v[0] == west);
@@ -120,7 +120,7 @@ namespace AlnoNo.Components.Settings
                 else
                 {
                     vm.ApplyValues = v => longitudeData.Value = new Longitude((int)v[1], 0, 0, (string)v[0] == west);
-                    vm.ExportModeMessage = GetExportModeMessage(@"settingMinutes");
+                    vm.ExpertModeMessage = GetExpertModeMessage(@"settingMinutes");
                 }
             }
         }
@@ -503,7 +503,7 @@ namespace AlnoNo.Components.Settings
             }
         }
 
-        private string GetExportModeMessage(string name)
+        private string GetExpertModeMessage(string name)
         {
             return _i18n.GetFormat(@"message_settingOnlyAvailableInExpertMode", _i18n.Get(name));
         }

@@ -43,9 +43,9 @@ namespace AlnoNo.Services.View
         public string Title { get; set; }
 
         /// <summary>
-        /// The export message.
+        /// The expert mode message.
         /// </summary>
-        public string ExportModeMessage { get; set; }
+        public string ExpertModeMessage { get; set; }
 
         /// <summary>
         /// The callback to apply all values.
