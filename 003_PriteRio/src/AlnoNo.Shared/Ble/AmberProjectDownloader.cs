@@ -65,9 +65,9 @@ namespace AlnoNo.Ble
 
 				while (partNumber < partLength)
 				{
-					var req = new ResvBinFileRequestMessage(partNumber);
+					var req = new RecvBinFileRequestMessage(partNumber);
 
-					var res = await _amberBleServer.PostAsync<ResvBinFileRequestMessage, ResvBinFileResponseMessage>(
+					var res = await _amberBleServer.PostAsync<RecvBinFileRequestMessage, RecvBinFileResponseMessage>(
 						bleDevice,
 						req,
 						(req, res) => req.PartNumber == res.PartNumber

@@ -30,7 +30,7 @@ namespace AlnoNo.Ble.Messaging
                 case BleMessageCommand.SetStatus:
                     return SetStatusResponseMessage.Parse(payload, offset, length, isError);
                 case BleMessageCommand.RecvBinFile:
-                    return ResvBinFileResponseMessage.Parse(payload, offset, length, isError);
+                    return RecvBinFileResponseMessage.Parse(payload, offset, length, isError);
                 case BleMessageCommand.SendBinFile:
                     return SendBinFileResponseMessage.Parse(payload, offset, length, isError);
             }

@@ -4,11 +4,11 @@ using AlnoNo.Core.Ble.Messaging;
 
 namespace AlnoNo.Ble.Messaging
 {
-    public class ResvBinFileResponseMessage : BleMessage
+    public class RecvBinFileResponseMessage : BleMessage
     {
         #region Constructors
 
-        public static ResvBinFileResponseMessage Parse(byte[] payload, int offset, int length, bool isError)
+        public static RecvBinFileResponseMessage Parse(byte[] payload, int offset, int length, bool isError)
         {
             if (payload == null)
             {
@@ -22,15 +22,15 @@ namespace AlnoNo.Ble.Messaging
                     throw new FormatException("Invalid payload");
                 }
 
-                return new ResvBinFileResponseMessage(payload[offset]);
+                return new RecvBinFileResponseMessage(payload[offset]);
             }
 
-            if (length != ResvBinFileRequestMessage.PayloadLength + 1)
+            if (length != RecvBinFileRequestMessage.PayloadLength + 1)
             {
                 throw new FormatException("Invalid payload");
             }
 
-            return new ResvBinFileResponseMessage(payload[offset], payload, offset + 1, length - 1);
+            return new RecvBinFileResponseMessage(payload[offset], payload, offset + 1, length - 1);
         }
 
         #endregion
@@ -43,16 +43,16 @@ namespace AlnoNo.Ble.Messaging
 
         #region Constructors
 
-        private ResvBinFileResponseMessage(byte partNumber)
+        private RecvBinFileResponseMessage(byte partNumber)
         {
             PartNumber = partNumber;
             IsError = true;
         }
 
-        public ResvBinFileResponseMessage(byte partNumber, byte[] buffer, int offset, int length)
+        public RecvBinFileResponseMessage(byte partNumber, byte[] buffer, int offset, int length)
         {
             if (buffer == null) throw new ArgumentNullException(nameof(buffer));
-            if (length != ResvBinFileRequestMessage.PayloadLength)
+            if (length != RecvBinFileRequestMessage.PayloadLength)
             {
                 throw new ArgumentException("Invalid length.", nameof(length));
             }

@@ -2,13 +2,13 @@ using AlnoNo.Core.Ble.Messaging;
 
 namespace AlnoNo.Ble.Messaging
 {
-    public class ResvBinFileRequestMessage : BleMessage
+    public class RecvBinFileRequestMessage : BleMessage
     {
         #region Constructors
 
         public const int PayloadLength = 128;
 
-        public ResvBinFileRequestMessage(byte partNumber)
+        public RecvBinFileRequestMessage(byte partNumber)
         {
             PartNumber = partNumber;
         }
