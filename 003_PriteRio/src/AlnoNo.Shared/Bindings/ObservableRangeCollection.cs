@@ -78,7 +78,7 @@ namespace AlnoNo.Bindings
         public class DeferredEvents : IDisposable
         {
             private readonly ObservableRangeCollection<T> _collection;
-            private bool _isSurpressed;
+            private bool _isSuppressed;
 
             internal DeferredEvents(ObservableRangeCollection<T> collection)
             {
@@ -88,15 +88,15 @@ namespace AlnoNo.Bindings
             /// <summary>
             /// Drops the held back notifications: the scope ends without a refresh.
             /// </summary>
-            public void SurpressEvents()
+            public void SuppressEvents()
             {
-                _isSurpressed = true;
+                _isSuppressed = true;
             }
 
             public void Dispose()
             {
                 _collection._deferredEvents = null;
-                if (!_isSurpressed)
+                if (!_isSuppressed)
                 {
                     _collection.Refresh();
                 }

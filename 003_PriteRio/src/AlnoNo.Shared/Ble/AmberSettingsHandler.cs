@@ -244,11 +244,11 @@ namespace AlnoNo.Ble
         /// Executes the SetDateTime command with the given <see cref="DateTime"/> parameter.
         /// </summary>
         /// <returns>Returns a new <see cref="Task{DateTime}"/>.</returns>
-        public Task<DateTime?> ExecuteCommandSetDateTimeAsync(DateTime dateTims, CancellationToken cancellationToken = default)
+        public Task<DateTime?> ExecuteCommandSetDateTimeAsync(DateTime dateTime, CancellationToken cancellationToken = default)
         {
             TaskCompletionSource<DateTime?> tcs = new TaskCompletionSource<DateTime?>(cancellationToken);
             cancellationToken.Register(() => tcs.TrySetCanceled(cancellationToken));
-            ExecuteCommand(nameof(SetDateTimeAsync), dateTims, tcs);
+            ExecuteCommand(nameof(SetDateTimeAsync), dateTime, tcs);
             return tcs.Task;
         }
 

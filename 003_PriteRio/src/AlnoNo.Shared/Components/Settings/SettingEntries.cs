@@ -132,7 +132,7 @@ namespace AlnoNo.Components.Settings
 			}
 			else if(item.Id == SettingId.SummerTime)
 			{
-				(item as SettingEntry<SummerTimeSetting>).Value.Type.ValueChanged += OnSumerTimeTypeValueChanged;
+				(item as SettingEntry<SummerTimeSetting>).Value.Type.ValueChanged += OnSummerTimeTypeValueChanged;
 			}
 			else if(item.Id == SettingId.ControlInput)
 			{
@@ -162,7 +162,7 @@ namespace AlnoNo.Components.Settings
 			}
 			else if(item.Id == SettingId.SummerTime)
 			{
-				(item as SettingEntry<SummerTimeSetting>).Value.Type.ValueChanged -= OnSumerTimeTypeValueChanged;
+				(item as SettingEntry<SummerTimeSetting>).Value.Type.ValueChanged -= OnSummerTimeTypeValueChanged;
 			}
 			else if(item.Id == SettingId.ControlInput)
 			{
@@ -230,7 +230,7 @@ namespace AlnoNo.Components.Settings
 			}
 		}
 
-		private void OnSumerTimeTypeValueChanged(ISettingData sender)
+		private void OnSummerTimeTypeValueChanged(ISettingData sender)
 		{
 			var setting = FirstOrDefaultSetting(SettingId.SummerTime) as SettingEntry<SummerTimeSetting>;
 			if(setting != null)

@@ -26,10 +26,10 @@ namespace AlnoNo.Components.Settings
 			_dstProvider = new DaylightSavingTimeProvider();
 		}
 
-		public SettingsBuilder(II18NService i8nService, ICityAndCountryService cityAndCountryService, ISettingsService settingsService)
+		public SettingsBuilder(II18NService i18nService, ICityAndCountryService cityAndCountryService, ISettingsService settingsService)
 			: this()
 		{
-			_i18nService = i8nService;
+			_i18nService = i18nService;
 			_cityAndCountryService = cityAndCountryService;
 			_settingsService = settingsService;
 		}
@@ -58,7 +58,7 @@ namespace AlnoNo.Components.Settings
 			entries.AddIfNotNull(BuildLocationEntry(clockSettings, m, entries));
 			entries.AddIfNotNull(BuildAstro(clockSettings, m, entries));
 			entries.AddIfNotNull(BuildSummerTimeEntry(clockSettings, m));
-			entries.AddIfNotNull(BuildTreshold(clockSettings, m));
+			entries.AddIfNotNull(BuildThreshold(clockSettings, m));
 			entries.AddIfNotNull(BuildSunset(clockSettings, m));
 			entries.AddIfNotNull(BuildSunrise(clockSettings, m));
 			entries.AddIfNotNull(BuildExpertModeEntry(clockSettings, m));
@@ -190,25 +190,25 @@ namespace AlnoNo.Components.Settings
 		/// </summary>
 		/// <param name="clockSettings">The type of clock settings of device.</param>
 		/// <param name="m">The current settings of the device.</param>
-		private SettingEntry BuildTreshold(ClockSettings clockSettings, SettingsModel m)
+		private SettingEntry BuildThreshold(ClockSettings clockSettings, SettingsModel m)
         {
             if (!clockSettings.CanThresholdValues)
                 return null;
 
             var result = new SettingEntry<ThresholdSetting>(() =>
             {
-				double swicthOn = Convert.ToDouble(m.ThresholdOn, GermanCultureInfo);
-				if (swicthOn <= 0)
-					swicthOn = 5;
+				double switchOn = Convert.ToDouble(m.ThresholdOn, GermanCultureInfo);
+				if (switchOn <= 0)
+					switchOn = 5;
 
-				double swicthOff = Convert.ToDouble(m.ThresholdOff, GermanCultureInfo);
-				if (swicthOff <= 0)
-					swicthOff = 6;
+				double switchOff = Convert.ToDouble(m.ThresholdOff, GermanCultureInfo);
+				if (switchOff <= 0)
+					switchOff = 6;
 
 				return new ThresholdSetting()
                     {
-                        SwitchOn  = swicthOn.AsData(SettingId.ThresholdSwitchOn, SelectType.MultiValue, ChangeType.Normal, null, GetName),
-                        SwitchOff = swicthOff.AsData(SettingId.ThresholdSwitchOff, SelectType.MultiValue, ChangeType.Normal, null, GetName),
+                        SwitchOn  = switchOn.AsData(SettingId.ThresholdSwitchOn, SelectType.MultiValue, ChangeType.Normal, null, GetName),
+                        SwitchOff = switchOff.AsData(SettingId.ThresholdSwitchOff, SelectType.MultiValue, ChangeType.Normal, null, GetName),
                     }
                     .AsData(SettingId.Threshold, SelectType.Navigate, ChangeType.Normal, null, GetName);
             },

@@ -27,7 +27,7 @@ namespace AlnoNo.ViewModels.DeviceSettings
 			}
 		}
 
-		public async Task<byte?> SelectExtendendFunction()
+		public async Task<byte?> SelectExtendedFunction()
 		{
 			ValuePickerViewModel valuePickerView = new ValuePickerViewModel { Title = Text };
 			if (_extendedFunction == ExtendedFunctionType.ThreeButtonControl)

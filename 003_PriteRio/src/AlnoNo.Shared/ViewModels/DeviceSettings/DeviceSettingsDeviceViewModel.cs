@@ -163,7 +163,7 @@ namespace AlnoNo.ViewModels.DeviceSettings
 
         private async void OnChangeExtendedFunction()
         {
-            var extendedFunction = await ExtendedFunction?.SelectExtendendFunction();
+            var extendedFunction = await ExtendedFunction?.SelectExtendedFunction();
             if (extendedFunction != null)
             {
                 try

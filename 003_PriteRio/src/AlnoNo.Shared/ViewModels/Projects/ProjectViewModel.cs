@@ -324,7 +324,7 @@ namespace AlnoNo.ViewModels.Projects
             return ProgramItem.CreateHeader(programType, count, max, channelIdx);
         }
 
-        private void GetAssociatedChannelProgramms(Core.Arp.ProgramType programType, int channelIndex, out IList<ProgramItem> channelPrograms, out ProgramItem header)
+        private void GetAssociatedChannelPrograms(Core.Arp.ProgramType programType, int channelIndex, out IList<ProgramItem> channelPrograms, out ProgramItem header)
         {
             channelPrograms = ChannelsPrograms[channelIndex].Value as IList<ProgramItem>;
             if (!_isAddHeadersToList)
@@ -340,7 +340,7 @@ namespace AlnoNo.ViewModels.Projects
         {
             using (new Core.Components.Timing(_logger, nameof(OnProgramCreated)))
             { 
-                GetAssociatedChannelProgramms(program.ProgramType, channelIndex, out var channelPrograms, out var header);
+                GetAssociatedChannelPrograms(program.ProgramType, channelIndex, out var channelPrograms, out var header);
 
                 var index = channelPrograms.LastIndexOf(x => x.ProgramType == program.ProgramType);
                 var count = header.ProgramCount;
@@ -532,7 +532,7 @@ namespace AlnoNo.ViewModels.Projects
 
         private void OnNewProgram(Core.Arp.ProgramType programType, int channelIndex)
         {
-            GetAssociatedChannelProgramms(programType, channelIndex, out var _, out var header);
+            GetAssociatedChannelPrograms(programType, channelIndex, out var _, out var header);
             if (header.ProgramCount >= header.MaxProgramCount)
             {
                 _viewService.ToastFromResource("programs_full");
@@ -714,7 +714,7 @@ namespace AlnoNo.ViewModels.Projects
                             }
                         }
 
-                        deferredEvents.SurpressEvents();
+                        deferredEvents.SuppressEvents();
                     }
                 }
 
