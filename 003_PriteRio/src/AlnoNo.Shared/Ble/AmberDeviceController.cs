@@ -30,7 +30,7 @@ namespace AlnoNo.Ble
         /// <summary>
         /// Reset Bluetooth configuration to factory settings.
         /// </summary>
-        public static async Task<bool> ExecuteBluetoothConfigurationReset(BleDevice bleDevice, TaskCompletionSource<byte[]> tokenSource)
+        public static async Task<bool> ExecuteBluetoothConfigurationReset(BleDevice bleDevice, TaskCompletionSource<byte[]> restoreCommandSource)
         {
             var result = false;
             var state = await bleDevice.ConnectWithTimeoutAsync();
@@ -38,7 +38,7 @@ namespace AlnoNo.Ble
             {
                 try
                 {
-                    var restoreCommand = await tokenSource.Task;
+                    var restoreCommand = await restoreCommandSource.Task;
                     if (bleDevice.TryGetCharacteristic(BleDevice.RestoreUuid, out var characteristic))
                     {
                         if (restoreCommand != null)

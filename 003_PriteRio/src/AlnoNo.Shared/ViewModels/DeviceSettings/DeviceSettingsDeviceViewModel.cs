@@ -85,11 +85,11 @@ namespace AlnoNo.ViewModels.DeviceSettings
                 _tryReconnect = true;
                 Device = deviceItem;
                 var clockType = ClockType.None;
-                var ampType = (AmberDeviceType)deviceItem.BleDevice.ServiceConfiguration.Id;
+                var amberDeviceType = (AmberDeviceType)deviceItem.BleDevice.ServiceConfiguration.Id;
 
-                if (ampType != AmberDeviceType.BluetoothAdapter)
+                if (amberDeviceType != AmberDeviceType.BluetoothAdapter)
                 {
-                    clockType = (ClockType)(ushort)ampType;
+                    clockType = (ClockType)(ushort)amberDeviceType;
                 }
 
                 var channelCount = clockType.GetClockChannelCount();

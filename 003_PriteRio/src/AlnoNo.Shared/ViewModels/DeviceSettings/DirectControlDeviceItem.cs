@@ -33,9 +33,9 @@ namespace AlnoNo.ViewModels.DeviceSettings
         public override string ToString()
         {
             var value = Value?.Value;
-            if (value is bool boo)
+            if (value is bool isActive)
             {
-                return _i18n.Get(boo ? "directcontrol_active" : "directcontrol_passive");
+                return _i18n.Get(isActive ? "directcontrol_active" : "directcontrol_passive");
             }
             if (value is AmberChannelStatusType amberChannelStatus)
             {

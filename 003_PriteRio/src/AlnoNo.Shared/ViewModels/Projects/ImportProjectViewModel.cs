@@ -35,9 +35,9 @@ namespace AlnoNo.ViewModels.Projects
                 picker.Add(string.Empty, variants, variants[0], v => v.GetClockFullName());
                 _viewService.PickValueAsync(picker).ContinueWith(t =>
                 {
-                    ClockType std = (ClockType) t.Result[0];
-                    this._dranebexModel.File.ClockType = std;
-                    this.SelectedClockType.SetValue(std);
+                    ClockType clockType = (ClockType) t.Result[0];
+                    this._dranebexModel.File.ClockType = clockType;
+                    this.SelectedClockType.SetValue(clockType);
                 }, TaskScheduler.FromCurrentSynchronizationContext());
             }
         }

@@ -11,11 +11,11 @@ public class TimeZone
 
 	public SettingData<int> Minutes { get; set; }
 
-	public TimeZone(int hours, int minutes, bool eastWest)
+	public TimeZone(int hours, int minutes, bool plusMinus)
 	{
 		this.Hours = hours.AsData<int>(SettingId.Any, SelectType.None, ChangeType.Normal, null, null);
 		this.Minutes = minutes.AsData<int>(SettingId.Any, SelectType.None, ChangeType.Normal, null, null);
-		this.PlusMinus = eastWest.AsData<bool>(SettingId.Any, SelectType.None, ChangeType.Normal, null, null);
+		this.PlusMinus = plusMinus.AsData<bool>(SettingId.Any, SelectType.None, ChangeType.Normal, null, null);
 	}
 
 	public TimeZone(TimeSpan ts)
