@@ -60,7 +60,7 @@ namespace AlnoNo.Ble
 
 			try
 			{
-				var partLength = (byte)(bytes.Length / 128);
+				var partLength = (byte)(bytes.Length / RecvBinFileRequestMessage.PayloadLength);
 				var partNumber = (byte)0;
 
 				while (partNumber < partLength)
@@ -76,7 +76,7 @@ namespace AlnoNo.Ble
 					if (res.IsError)
 						return null;
 
-					Buffer.BlockCopy(res.Part, 0, bytes, partNumber * 128, res.Part.Length);
+					Buffer.BlockCopy(res.Part, 0, bytes, partNumber * RecvBinFileRequestMessage.PayloadLength, res.Part.Length);
 
 					progress.SetValue(partNumber + 1);
 

@@ -78,12 +78,12 @@ namespace AlnoNo.Ble
 
 			try
 			{
-				var partLength = (byte)(bytes.Length / 128);
+				var partLength = (byte)(bytes.Length / SendBinFileRequestMessage.PayloadLength);
 				var partNumber = (byte)0;
 
 				while (partNumber < partLength)
 				{
-					var part = new byte[128];
+					var part = new byte[SendBinFileRequestMessage.PayloadLength];
 					Buffer.BlockCopy(bytes, partNumber * part.Length, part, 0, part.Length);
 
 					var req = new SendBinFileRequestMessage(partNumber, part);

@@ -6,7 +6,7 @@ namespace AlnoNo.Ble.Messaging
     {
         #region Overrides
 
-        public override byte Command => 0x08;
+        public override byte Command => (byte)BleMessageCommand.GetExtra;
 
         public override byte ErrorCode => 0x00;
 

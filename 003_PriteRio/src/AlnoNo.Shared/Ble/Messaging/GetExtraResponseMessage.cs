@@ -65,7 +65,7 @@ namespace AlnoNo.Ble.Messaging
             }
         }
 
-        public override byte Command => 0x08;
+        public override byte Command => (byte)BleMessageCommand.GetExtra;
 
         public override byte[] GetPayload()
         {

@@ -80,7 +80,7 @@ namespace AlnoNo.Ble.Messaging
             }
         }
 
-        public override byte Command => 0x04;
+        public override byte Command => (byte)BleMessageCommand.GetStatus;
 
         public override byte[] GetPayload()
         {

@@ -77,7 +77,7 @@ namespace AlnoNo.Ble.Messaging
             }
         }
 
-        public override byte Command => 0x06;
+        public override byte Command => (byte)BleMessageCommand.GetTimeDate;
 
         public override byte[] GetPayload()
         {

@@ -17,7 +17,7 @@ namespace AlnoNo.Ble.Messaging
 
         #region Overrides
 
-        public override byte Command => 0x02;
+        public override byte Command => (byte)BleMessageCommand.RecvBinFile;
 
         public override byte ErrorCode => IsError ? PartNumber : (byte)0;
 

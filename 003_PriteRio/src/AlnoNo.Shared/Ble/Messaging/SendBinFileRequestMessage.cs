@@ -20,7 +20,7 @@ namespace AlnoNo.Ble.Messaging
 
         #region Overrides
 
-        public override byte Command => 0x01;
+        public override byte Command => (byte)BleMessageCommand.SendBinFile;
 
         public override byte ErrorCode => IsError ? PartNumber : (byte)0;
 

@@ -19,7 +19,7 @@ namespace AlnoNo.Ble.Messaging
 
         public override byte ErrorCode => 0x00;
 
-        public override byte Command => 0x07;
+        public override byte Command => (byte)BleMessageCommand.SetExtra;
 
         public override byte[] GetPayload()
         {

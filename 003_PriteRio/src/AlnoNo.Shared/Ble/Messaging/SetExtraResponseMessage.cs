@@ -45,7 +45,7 @@ namespace AlnoNo.Ble.Messaging
             }
         }
 
-        public override byte Command => 0x07;
+        public override byte Command => (byte)BleMessageCommand.SetExtra;
 
         public override byte[] GetPayload()
         {

@@ -25,7 +25,7 @@ namespace AlnoNo.Ble.Messaging
 
         public override byte ErrorCode => 0x00;
 
-        public override byte Command => 0x03;
+        public override byte Command => (byte)BleMessageCommand.SetStatus;
 
         public override byte[] GetPayload()
         {

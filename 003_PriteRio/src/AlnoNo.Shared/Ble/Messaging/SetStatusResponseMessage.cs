@@ -80,7 +80,7 @@ namespace AlnoNo.Ble.Messaging
             }
         }
 
-        public override byte Command => 0x03;
+        public override byte Command => (byte)BleMessageCommand.SetStatus;
 
         public override byte[] GetPayload()
         {

@@ -20,7 +20,7 @@ namespace AlnoNo.Ble.Messaging
 
         public override byte ErrorCode => 0x00;
 
-        public override byte Command => 0x05;
+        public override byte Command => (byte)BleMessageCommand.SetTimeDate;
 
         public override byte[] GetPayload()
         {

@@ -68,7 +68,7 @@ namespace AlnoNo.Ble.Messaging
             }
         }
 
-        public override byte Command => 0x05;
+        public override byte Command => (byte)BleMessageCommand.SetTimeDate;
 
         public override byte[] GetPayload()
         {

@@ -33,7 +33,7 @@ namespace AlnoNo.ViewModels.DeviceSettings
                 var type = (AmberDeviceType)device.ServiceConfiguration.Id;
                 switch (type)
                 {
-                    case 0:
+                    case AmberDeviceType.Unknown:
                         return false;
                     case AmberDeviceType.BluetoothAdapter:
                         return false;

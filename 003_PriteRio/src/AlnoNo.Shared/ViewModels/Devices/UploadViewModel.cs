@@ -1,3 +1,4 @@
+using AlnoNo.Ble;
 using AlnoNo.Bindings;
 using AlnoNo.Core.Ble;
 using AlnoNo.Database.Entities;
@@ -42,7 +43,7 @@ namespace AlnoNo.ViewModels.Devices
 			{
 				return base.CanAddDevice(device);
 			}
-			if (device.ServiceConfiguration.Id == 10000)
+			if (device.ServiceConfiguration.Id == (int)AmberDeviceType.BluetoothAdapter)
 			{
 				return true;
 			}
