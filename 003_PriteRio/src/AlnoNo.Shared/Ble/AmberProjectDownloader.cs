@@ -29,9 +29,7 @@ namespace AlnoNo.Ble
 		{
 			var binaryModel = await DownloadBinaryModelAsync(bleDevice, progress);
 
-			var xmlModel = _arpBinaryToXmlConverter.Convert(binaryModel);
-
-			return xmlModel;
+			return _arpBinaryToXmlConverter.Convert(binaryModel);
 		}
 
 		public async Task<EEPromModel?> DownloadBinaryModelAsync(BleDevice bleDevice, ObservableObject<int> progress)
@@ -41,9 +39,7 @@ namespace AlnoNo.Ble
 			if (bytes == null)
 				return null;
 
-			var model = _arpBinarySerializer.DeserializeFromBytes(bytes);
-
-			return model;
+			return _arpBinarySerializer.DeserializeFromBytes(bytes);
 		}
 
 		private async Task<byte[]?> DownloadBytesAsync(BleDevice bleDevice, ObservableObject<int> progress)

@@ -128,8 +128,7 @@ namespace AlnoNo.Components
         {
             var existingFiles = Directory.GetFiles(_databaseEngine.DatabaseSystem.Location, FilePattern);
             var fileName = _nameManager.GetUniqueFileName(projectName, existingFiles, true);
-            var name = _nameManager.GetName(fileName);
-            return name;
+            return _nameManager.GetName(fileName);
         }
 
 
