@@ -532,7 +532,7 @@ namespace AlnoNo.Ble
         private async Task<DateTime?> SetDateTimeAsync(DateTime dateTime, CancellationToken cancellationToken)
         {
             SetTimeDateResponseMessage setTimeDateResponseMessage = await _amberBleServer.PostAsync<SetTimeDateRequestMessage, SetTimeDateResponseMessage>(_bleDevice, new SetTimeDateRequestMessage(dateTime), null, cancellationToken, 1000, 1);
-            return (setTimeDateResponseMessage?.StatusCode ?? 1) == 0 ? (DateTime?)dateTime : null;
+            return (setTimeDateResponseMessage?.StatusCode ?? 1) == 0 ? dateTime : null;
         }
 
         /// <summary>
