@@ -13,7 +13,7 @@ namespace AlnoNo.Core.Arp
     /// <see cref="ClockType.DY22" /> items.
     /// </summary>
     /// <remarks>
-    /// The type of <see cref="Models.ARPModel.ClockType" /> still seems to be ushort.
+    /// The type of <see cref="Xml.Models.FileModel.ClockType" /> still seems to be ushort.
     /// </remarks>
     [Serializable]
     public enum ClockType : ushort

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 namespace AlnoNo.Core.Arp
 {
     /// <summary>
-    /// Represents a type for <see cref="Xml.Models.ProgramModel.ExceptionTypes" />.
+    /// Represents a type for <see cref="Xml.Models.ProgramModel.ExceptionType" />.
     /// </summary>
     [Serializable]
     public enum ExceptionType

@@ -3,7 +3,7 @@ using System;
 namespace AlnoNo.Core.Arp.Exceptions
 {
     /// <summary>
-    /// Represents an exception that occured during the conversion of an <see cref="Xml.Models.ARPModel" />
+    /// Represents an exception that occured during the conversion of an <see cref="Xml.Models.DranebexModel" />
     /// to a <see cref="Binary.Models.EEPromModel" />.
     /// </summary>
     public class ArpXmlToBinaryConversionException : Exception
